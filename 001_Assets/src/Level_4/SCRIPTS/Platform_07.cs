@@ -1,0 +1,44 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class Platform_07 : MonoBehaviour
+{
+	private float smoothTime;
+
+	public Platform_07 ()
+	{
+		smoothTime = 0.01f;
+	}
+
+	public IEnumerator move_platform ()
+	{
+		while (true) {
+			while (transform.localPosition.z > (0.1038933f * -1)) {
+				var yy2 = Mathf.Lerp (transform.localPosition.z, (0.1039f * -1), Time.deltaTime * smoothTime);
+				var vector2 = transform.localPosition;
+				vector2.z = yy2;
+				transform.localPosition = vector2;
+				smoothTime += Time.deltaTime;
+				yield return new WaitForFixedUpdate ();
+			}
+			yield return new WaitForSeconds (2f);
+			smoothTime = 0.01f;
+			while (transform.localPosition.z < 19.94774f) {
+				var yy2 = Mathf.Lerp (transform.localPosition.z, 19.95f, Time.deltaTime * smoothTime);
+				var vector2 = transform.localPosition;
+				vector2.z = yy2;
+				transform.localPosition = vector2;
+				smoothTime += Time.deltaTime;
+				yield return new WaitForFixedUpdate ();
+			}
+			yield return new WaitForSeconds (2f);
+			smoothTime = 0.01f;
+		}
+	}
+
+	public IEnumerator Main ()
+	{
+		yield return StartCoroutine ("move_platform");
+	}
+}

@@ -1,0 +1,108 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class menu_Challenge_Change_In : MonoBehaviour {
+
+	public Transform menuChallenge;
+	public Transform menuTimed;
+	public Transform menuCrazy;
+	public Transform menuInst;
+	public Transform menuScores;
+	public Transform menuAbout;
+	public Transform menuQuit;
+	public Transform menuOpt;
+	public Transform menuChallenge1to50;
+	public Transform menuChallengeTrick;
+	public Transform menuChallengeBack;
+	private float menuChallenge_x = 0f;
+	private float menuTimed_x = 0f;
+	private float menuCrazy_x = 0f;
+	private float menuInst_x = 0f;
+	private float menuScores_x = 0f;
+	private float menuAbout_x = 0f;
+	private float menuQuit_x = 0f;
+	private float menuOpt_x = 0f;
+	private float menuChallenge1to50_x = 0f;
+	private float menuChallengeTrick_x = 0f;
+	private float menuChallengeBack_x = 0f;
+	public menu_Challenge_Change_In() {
+	}
+	public virtual void Awake() {
+		this.menuChallenge_x = ((Component)this.menuChallenge).transform.localPosition.x;
+		this.menuTimed_x = ((Component)this.menuTimed).transform.localPosition.x;
+		this.menuCrazy_x = ((Component)this.menuCrazy).transform.localPosition.x;
+		this.menuInst_x = ((Component)this.menuInst).transform.localPosition.x;
+		this.menuAbout_x = ((Component)this.menuAbout).transform.localPosition.x;
+		this.menuQuit_x = ((Component)this.menuQuit).transform.localPosition.x;
+		this.menuOpt_x = ((Component)this.menuOpt).transform.localPosition.x;
+		this.menuChallenge1to50_x = ((Component)this.menuChallenge1to50).transform.localPosition.x;
+		this.menuChallengeTrick_x = ((Component)this.menuChallengeTrick).transform.localPosition.x;
+		this.menuChallengeBack_x = ((Component)this.menuChallengeBack).transform.localPosition.x;
+		return;
+	}
+	public virtual void OnMouseUp() {
+		if (GameManager.opt_gameoptions) {
+			return;
+		}
+		if (GameManager.flying) {
+			return;
+		}
+		base.StartCoroutine(this.fly_back());
+		return;
+	}
+	public virtual IEnumerator fly_back() {
+		GameManager.flying = true;
+		while (this.menuChallenge1to50.localPosition.x > -1f) {
+			this.LerpX(this.menuChallenge1to50, -3f, 2f);
+			this.LerpX(this.menuChallengeTrick, -3f, 2f);
+			this.LerpX(this.menuChallengeBack, -3f, 2f);
+			yield return null;
+		}
+		while (this.menuOpt.localPosition.x < this.menuOpt_x) {
+			this.LerpX(this.menuOpt, this.menuOpt_x, 8f);
+			this.LerpX(this.menuInst, this.menuInst_x, 8f);
+			this.LerpX(this.menuChallenge, this.menuChallenge_x, 8f);
+			this.LerpX(this.menuTimed, this.menuTimed_x, 8f);
+			this.LerpX(this.menuCrazy, this.menuCrazy_x, 8f);
+			this.LerpX(this.menuAbout, this.menuAbout_x, 8f);
+			this.LerpX(this.menuQuit, this.menuQuit_x, 8f);
+			if (this.menuOpt.localPosition.x > this.menuOpt_x - 0.001f) {
+				this.SetX(this.menuOpt, this.menuOpt_x);
+				this.SetX(this.menuInst, this.menuInst_x);
+				this.SetX(this.menuChallenge, this.menuChallenge_x);
+				this.SetX(this.menuTimed, this.menuTimed_x);
+				this.SetX(this.menuCrazy, this.menuCrazy_x);
+				this.SetX(this.menuAbout, this.menuAbout_x);
+				this.SetX(this.menuQuit, this.menuQuit_x);
+			}
+			yield return null;
+		}
+		GameManager.flying = false;
+	}
+	private void LerpX(Transform item, float target, float speed) {
+		Vector3 position = item.localPosition;
+		position.x = Mathf.Lerp(position.x, target, Time.deltaTime * speed);
+		item.localPosition = position;
+	}
+	private void SetX(Transform item, float x) {
+		Vector3 position = item.localPosition;
+		position.x = x;
+		item.localPosition = position;
+	}
+	public virtual void Main() {
+	}
+	internal virtual void __Init__() {
+		 this.menuChallenge_x = 0f;
+		 this.menuTimed_x = 0f;
+		 this.menuCrazy_x = 0f;
+		 this.menuInst_x = 0f;
+		 this.menuScores_x = 0f;
+		 this.menuAbout_x = 0f;
+		 this.menuQuit_x = 0f;
+		 this.menuOpt_x = 0f;
+		 this.menuChallenge1to50_x = 0f;
+		 this.menuChallengeTrick_x = 0f;
+		 this.menuChallengeBack_x = 0f;
+	}
+}

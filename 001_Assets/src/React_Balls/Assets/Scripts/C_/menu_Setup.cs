@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class menu_Setup : MonoBehaviour {
+
+	public menu_Setup() {
+	}
+	public virtual void Main() {
+	}
+}

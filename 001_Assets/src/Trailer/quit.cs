@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class quit : MonoBehaviour {	
+	
+	public quit(){}
+	
+	public void OnMouseUp(){
+		Application.Quit(); 
+	}
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+public class bonus_1to41_Spinner : MonoBehaviour
+{
+	public void Start()
+	{
+		this.StartCoroutine_Auto(this.spinme());
+	}
+
+	public IEnumerator spinme()
+	{
+		bonus_1to41_Spinner self_ = this;
+		while (true)
+		{
+			self_.transform.Rotate(Vector3.up * Time.deltaTime * 75);
+			yield return null;
+		}
+	}
+
+	public void Main()
+	{
+	}
+}
