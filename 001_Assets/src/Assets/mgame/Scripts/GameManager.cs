@@ -387,6 +387,7 @@ public class GameManager : MonoBehaviour {
         PlayerPrefs.SetInt("opt_gamebonus",((opt_gamebonus==false) ? 0 : 1));
         PlayerPrefs.SetInt("opt_bonuslights",((opt_bonuslights==false) ? 0 : 1));
         PlayerPrefs.SetInt("opt_forcelights",((opt_forcelights==false) ? 0 : 1));
+        PlayerPrefs.SetInt("opt_lowspec",((opt_lowspec==false) ? 0 : 1));
         PlayerPrefs.SetInt("opt_nighttimeoptimum",((opt_nighttimeoptimum==false) ? 0 : 1));
         PlayerPrefs.SetInt("opt_speedo",((opt_speedo==false) ? 0 : 1));
         PlayerPrefs.SetInt("opt_mirror",((opt_mirror==false) ? 0 : 1));

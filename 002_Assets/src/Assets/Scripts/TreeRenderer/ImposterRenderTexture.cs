@@ -44,9 +44,8 @@ namespace UnityEngineInternal
 
 			if (m_Texture.IsCreated())
 			{
-				if (m_AngleX != Mathf.Infinity && Mathf.Abs(Mathf.DeltaAngle(m_AngleX, euler.x)) < kMinimumAngleDelta)
-					return;
-				if (m_AngleY != Mathf.Infinity && Mathf.Abs(Mathf.DeltaAngle(m_AngleY, euler.y)) < kMinimumAngleDelta)
+				if (m_AngleX != Mathf.Infinity && Mathf.Abs(Mathf.DeltaAngle(m_AngleX, euler.x)) < kMinimumAngleDelta
+					&& m_AngleY != Mathf.Infinity && Mathf.Abs(Mathf.DeltaAngle(m_AngleY, euler.y)) < kMinimumAngleDelta)
 					return;
 			}
 			

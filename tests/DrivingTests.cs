@@ -1,0 +1,150 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class DrivingTests {
+	static BoxCollider ground;
+
+	static GameObject Child(GameObject root, string name, Vector3 at, params Type[] components) {
+		var go = new GameObject(name, components);
+		go.transform.parent = root.transform;
+		go.transform.localPosition = at;
+		return go;
+	}
+
+	// The level around the game's car prefab: T the car script, W its wheel script, the wheels by name and place.
+	static dynamic Build<T, W>(Vector3 at, params (string name, float x, float z)[] wheels) where T : MonoBehaviour where W : Wheel {
+		Scene.Fresh();
+		Scene.Manager();
+		GameManager.can_start = true;
+		foreach (string name in new[] { "superspinout", "trickmaster", "collectedError" }) Scene.Add<GUITexture>(name);
+		ground = Scene.Add<BoxCollider>("Ground");
+		ground.size = new Vector3(1000f, 1f, 1000f);
+		ground.transform.position = new Vector3(0f, -0.5f, 0f);
+		var root = new GameObject("Car", typeof(Rigidbody), typeof(BoxCollider));
+		root.layer = 2; // Ignore Raycast: the wheels' rays pass the body
+		root.transform.position = at;
+		root.rigidbody.mass = 10f;
+		((BoxCollider)root.collider).center = new Vector3(0f, 0.8f, 0f);
+		((BoxCollider)root.collider).size = new Vector3(1.6f, 0.6f, 3.6f);
+		Child(root, "Mirror", Vector3.zero);
+		T car = root.AddComponent<T>();
+		foreach (FieldInfo f in typeof(T).GetFields()) {
+			if (f.FieldType == typeof(AudioClip)) f.SetValue(car, Scene.Clip(1f));
+			else if (f.FieldType == typeof(Camera) || f.FieldType == typeof(ParticleEmitter)) f.SetValue(car, Child(root, f.Name, Vector3.zero, f.FieldType).GetComponent(f.FieldType));
+			else if (f.FieldType == typeof(Transform) && !f.Name.StartsWith("wheel")) {
+				GameObject source = Child(root, f.Name, Vector3.zero, typeof(AudioSource));
+				source.audio.clip = Scene.Clip(1f);
+				f.SetValue(car, source.transform);
+			}
+		}
+		foreach (var w in wheels) typeof(T).GetField("wheel" + w.name).SetValue(car, Child(root, "wheel" + w.name, new Vector3(w.x, 0f, w.z), typeof(W)).transform);
+		dynamic c = car;
+		c.frontWheelSteering = c.frontWheelDrive = c.rearWheelDrive = true;
+		c.maxSteeringAngle = 30f;
+		c.minSteeringAngle = 10f;
+		c.highSpeed = 30f;
+		c.maxAcceleration = 10f;
+		c.maxMotorSpeed = 30f;
+		c.minTorque = 60f;
+		c.maxTorque = 150f;
+		c.motorDrag = 1f;
+		Host.Frame();
+		return c;
+	}
+
+	static dynamic BuildCar(float y) { return Build<Car, Wheel>(new Vector3(0f, y, 0f), ("FL", -0.9f, 1.3f), ("FR", 0.9f, 1.3f), ("BL", -0.9f, -1.3f), ("BR", 0.9f, -1.3f)); }
+
+	// Throttle, steering, brake, jump and landing, through the car's own wheels.
+	static void Course(dynamic car) {
+		Transform t = car.transform;
+		Rigidbody body = car.rigidbody;
+		Host.RunSeconds(1.2f);
+		float rest = t.position.y;
+		Assert.InRange(rest, 0.3f, 1f);
+		Host.SetAxis("Vertical", 1f);
+		Host.RunSeconds(2f);
+		Assert.True(t.position.z > 5f && Mathf.Abs(t.position.x) < 0.3f && car.motorSpeed > 0f, "drives forward: " + t.position);
+		Host.SetAxis("Horizontal", 1f);
+		Host.RunSeconds(1f);
+		Assert.InRange(t.eulerAngles.y, 20f, 180f);
+		Host.SetAxis("Horizontal", 0f);
+		Host.SetAxis("Vertical", 0f);
+		float speed = body.velocity.magnitude;
+		Host.Press("brake");
+		Host.Frames(5);
+		Assert.True(car.audio_brakes.audio.isPlaying);
+		Host.RunSeconds(0.5f);
+		Assert.True(body.velocity.magnitude < speed * 0.2f, "brakes: " + speed + " -> " + body.velocity.magnitude);
+		Host.Release("brake");
+		Host.RunSeconds(1f);
+		Host.Press("jump");
+		Host.Frame();
+		Host.Release("jump");
+		car.SendMessage("OnCollisionExit", new Collision(ground)); // the body leaves the ground
+		AudioSource bump = car.bump.audio;
+		float top = 0f;
+		int n = 0;
+		for (; n < 150 && !bump.isPlaying; n++) {
+			Host.Frame();
+			top = Mathf.Max(top, t.position.y);
+		}
+		Assert.InRange(n * Host.frameTime, 0.6f, 2f);
+		Assert.True(top > rest + 1f, "jumps: " + top);
+		Host.RunSeconds(1f);
+		Assert.InRange(t.position.y, rest - 0.2f, rest + 0.2f);
+	}
+
+	[Fact]
+	public void Driving() { Course(BuildCar(0.6f)); }
+
+	[Fact]
+	public void Trike() { Course(Build<CarTrike, WheelTrike>(new Vector3(0f, 0.6f, 0f), ("FL", -0.9f, 1.3f), ("FR", 0.9f, 1.3f), ("M", 0f, -1.3f))); }
+
+	// The camera ends behind and above a target that moves and faces another way than the camera did.
+	[Fact]
+	public void CameraFollow() {
+		Scene.Fresh();
+		Transform cam = Scene.Add<Camera>("Main Camera").transform;
+		cam.gameObject.AddComponent<SmoothFollow>();
+		Rigidbody target = Scene.Add<Rigidbody>("Car");
+		target.useGravity = false;
+		target.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		target.velocity = new Vector3(10f, 0f, 0f);
+		SmoothFollow.target = target.transform;
+		Host.RunSeconds(5f);
+		Vector3 want = target.transform.position - target.transform.forward * 10f + Vector3.up * 5f;
+		Assert.True((cam.position - want).magnitude < 0.1f, cam.position + " vs " + want);
+		Assert.InRange(Vector3.Angle(cam.forward, target.transform.position - cam.position), 0f, 0.5f);
+	}
+
+	// A car falling long enough counts a hangtime, then an awesome and an insane one, each with its sound; a fast
+	// spin in the air is a superspin.
+	[Fact]
+	public void Tricks() {
+		dynamic car = BuildCar(100f);
+		car.SendMessage("OnCollisionExit", new Collision(ground));
+		AudioSource hang = car.audio_hangtime.audio, music = GameManager.instance.audioclip.audio;
+		Host.Press("left shift");
+		for (int i = 0; i < 10; i++) {
+			Host.Press("up");
+			Host.Frame();
+			Host.Release("up");
+			Host.Frame();
+		}
+		Host.Release("left shift");
+		Host.RunSeconds(0.8f);
+		Assert.Equal(1, GameManager.superSpin);
+		Assert.True(GameObject.Find("superspinout").guiTexture.enabled && car.audio_spinout.audio.isPlaying);
+		Assert.True(GameManager.rotScore > 0);
+		Assert.Equal(0, GameManager.hangTime);
+		Host.RunSeconds(0.8f);
+		Assert.Equal(1, GameManager.hangTime);
+		Assert.True(hang.isPlaying && hang.clip == car.hangTime && music.volume == 0.22f);
+		Host.RunSeconds(1.2f);
+		Assert.True(GameManager.hangTime == 1 && GameManager.hangTimeA == 1 && hang.clip == car.hangTimeA);
+		Host.RunSeconds(1f);
+		Assert.True(GameManager.hangTimeA == 1 && GameManager.hangTimeI == 1 && hang.clip == car.hangTimeI);
+	}
+}
