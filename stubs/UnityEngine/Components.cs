@@ -16,7 +16,6 @@ namespace UnityEngine {
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor;
-		public int cullingMask = -1;
 		public float depth;
 		public RenderTexture targetTexture;
 
@@ -75,7 +74,6 @@ namespace UnityEngine {
 		public LightShadows shadows;
 		public LightRenderMode renderMode;
 		public Color color = Color.white;
-		public float intensity = 0.5f;
 	}
 
 	public class GUIText : Behaviour {
@@ -101,7 +99,6 @@ namespace UnityEngine {
 	}
 
 	public class ParticleEmitter : Component {
-		public bool emit = true;
 		public float minSize = 0.1f;
 		public float maxSize = 0.1f;
 		public Vector3 localVelocity;
@@ -152,7 +149,7 @@ namespace UnityEngine {
 		public bool IsPlaying(string name) { return isPlaying && m_Clips.TryGetValue(name, out AnimationClip c) && c == m_Playing; }
 	}
 
-	// Forces and torques change the velocities at the next fixed step (divided by the mass); then gravity, drag and the move.
+	// Forces and torques change the velocities at the next fixed step (divided by the mass); then gravity, the angular drag and the move.
 	public class Rigidbody : Component {
 		Vector3 m_Force;
 		Vector3 m_Torque;
@@ -160,16 +157,12 @@ namespace UnityEngine {
 		public Vector3 angularVelocity;
 		public Vector3 centerOfMass;
 		public float mass = 1f;
-		public float drag;
 		public float angularDrag = 0.05f;
 		public bool useGravity = true;
-		public bool isKinematic;
 
 		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
 		public void AddForce(Vector3 force) { m_Force += force; }
-		public void AddRelativeForce(Vector3 force) { m_Force += transform.TransformDirection(force); }
-		public void AddTorque(Vector3 torque) { m_Torque += torque; }
 		public void AddRelativeTorque(Vector3 torque) { m_Torque += transform.TransformDirection(torque); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position) {
 			m_Force += force;
@@ -180,20 +173,17 @@ namespace UnityEngine {
 		public void Sleep() { velocity = angularVelocity = m_Force = m_Torque = Vector3.zero; }
 
 		internal void Step(float dt) {
-			if (!isKinematic) {
-				velocity += m_Force / mass * dt;
-				angularVelocity += m_Torque / mass * dt;
-				if (useGravity) velocity += Physics.gravity * dt;
-				velocity *= Mathf.Clamp01(1f - drag * dt);
-				angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
-				Vector3 center = worldCenterOfMass;
-				if (angularVelocity.sqrMagnitude > 0f) {
-					Quaternion turn = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity.normalized);
-					transform.rotation = turn * transform.rotation;
-					transform.position = center + turn * (transform.position - center);
-				}
-				transform.position += velocity * dt;
+			velocity += m_Force / mass * dt;
+			angularVelocity += m_Torque / mass * dt;
+			if (useGravity) velocity += Physics.gravity * dt;
+			angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
+			Vector3 center = worldCenterOfMass;
+			if (angularVelocity.sqrMagnitude > 0f) {
+				Quaternion turn = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity.normalized);
+				transform.rotation = turn * transform.rotation;
+				transform.position = center + turn * (transform.position - center);
 			}
+			transform.position += velocity * dt;
 			m_Force = m_Torque = Vector3.zero;
 		}
 	}
@@ -236,7 +226,6 @@ namespace UnityEngine {
 
 	public class Collision {
 		public Collider collider;
-		public Vector3 relativeVelocity;
 		public Collision(Collider other) { collider = other; }
 		public Transform transform { get { return collider.transform; } }
 		public GameObject gameObject { get { return collider.gameObject; } }

@@ -13,20 +13,18 @@ namespace UnityEngine {
 		public static float fixedTime;
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
-		public static float realtimeSinceStartup;
 		public static int frameCount;
 
 		public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_DeltaTime; } }
 
 		internal static void Reset() {
-			time = fixedTime = realtimeSinceStartup = s_DeltaTime = 0f;
+			time = fixedTime = s_DeltaTime = 0f;
 			fixedDeltaTime = 0.02f;
 			timeScale = 1f;
 			frameCount = 0;
 		}
 		internal static void BeginFrame(float frameTime) {
 			frameCount++;
-			realtimeSinceStartup += frameTime;
 			s_DeltaTime = frameTime * timeScale;
 			time += s_DeltaTime;
 		}
@@ -61,8 +59,6 @@ namespace UnityEngine {
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { s_Prefs[key] = value; }
 		public static void SetFloat(string key, float value) { s_Prefs[key] = value; }
-		public static void SetString(string key, string value) { s_Prefs[key] = value; }
-		public static bool HasKey(string key) { return s_Prefs.ContainsKey(key); }
 		public static void DeleteAll() { s_Prefs.Clear(); }
 	}
 
@@ -90,7 +86,6 @@ namespace UnityEngine {
 	public static class Debug {
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
 	}
@@ -128,10 +123,7 @@ namespace UnityEngine {
 	public sealed class WWW {
 		readonly Task<string> m_Task;
 		string m_Error;
-		public readonly string url;
-
 		public WWW(string url) {
-			this.url = url;
 			m_Task = Fetch(url);
 		}
 
@@ -155,9 +147,7 @@ namespace UnityEngine {
 			return true;
 		}
 
-		public bool isDone { get { return m_Task.IsCompleted; } }
 		public string error { get { Wait(); return m_Error; } }
 		public string data { get { return m_Task.Result; } }
-		public string text { get { return m_Task.Result; } }
 	}
 }

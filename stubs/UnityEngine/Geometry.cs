@@ -30,18 +30,9 @@ namespace UnityEngine {
 			Encapsulate(bounds.max);
 		}
 
-		public void Expand(float amount) {
-			e += new Vector3(amount, amount, amount) * 0.5f;
-		}
-
 		public bool Contains(Vector3 p) {
 			Vector3 lo = min, hi = max;
 			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
-
-		public bool Intersects(Bounds b) {
-			Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
-			return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
 		}
 
 		// Squared distance from the point to the box, 0 inside.
@@ -107,14 +98,6 @@ namespace UnityEngine {
 		}
 
 		public Plane(Vector3 a, Vector3 b, Vector3 c) : this(Vector3.Cross(b - a, c - a), a) {
-		}
-
-		public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint) {
-			this = new Plane(inNormal, inPoint);
-		}
-
-		public float GetDistanceToPoint(Vector3 point) {
-			return Vector3.Dot(normal, point) + distance;
 		}
 
 		public bool GetSide(Vector3 point) {

@@ -206,20 +206,14 @@ namespace UnityEngine {
 				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
 				throw;
 			}
-			if (result is IEnumerator routine) StartCoroutine(b, routine, name);
+			if (result is IEnumerator routine) StartCoroutine(b, routine);
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name) {
-			var c = new Coroutine { m_Owner = owner, m_Routine = routine, m_Name = name };
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
+			var c = new Coroutine { m_Owner = owner, m_Routine = routine };
 			Step(c);
 			if (!c.m_Done) s_Coroutines.Add(c);
 			return c;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, string name) {
-			foreach (Coroutine c in s_Coroutines)
-				if (c.m_Owner == owner && (name == null || c.m_Name == name)) c.m_Done = true;
-			s_Coroutines.RemoveAll(c => c.m_Done);
 		}
 
 		static void Step(Coroutine c) {
@@ -230,7 +224,6 @@ namespace UnityEngine {
 			}
 			c.m_Wait = c.m_Routine.Current;
 			if (c.m_Wait is WaitForSeconds w) c.m_ResumeAt = Time.time + w.m_Seconds;
-			else if (c.m_Wait is IEnumerator nested) c.m_Wait = StartCoroutine(c.m_Owner, nested, null);
 		}
 
 		static bool Ready(Coroutine c, bool fixedStep) {

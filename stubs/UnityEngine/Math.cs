@@ -93,10 +93,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public void Normalize() {
-			this = normalized;
-		}
-
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b) {
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -106,16 +102,6 @@ namespace UnityEngine {
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) {
 			t = Mathf.Clamp01(t);
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta) {
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			if (m <= maxDistanceDelta || m == 0f) return target;
-			return current + d / m * maxDistanceDelta;
-		}
-		public static Vector3 Project(Vector3 v, Vector3 onNormal) {
-			float s = Dot(onNormal, onNormal);
-			return s < 1e-15f ? zero : onNormal * (Dot(v, onNormal) / s);
 		}
 		public static float Angle(Vector3 from, Vector3 to) {
 			float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
@@ -127,9 +113,6 @@ namespace UnityEngine {
 		}
 		public static Vector3 Max(Vector3 a, Vector3 b) {
 			return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
-		}
-		public static Vector3 ClampMagnitude(Vector3 v, float maxLength) {
-			return v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -307,19 +290,6 @@ namespace UnityEngine {
 				a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t));
 		}
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) {
-			t = Mathf.Clamp01(t);
-			float d = Dot(a, b), s = 1f;
-			if (d < 0f) {
-				d = -d;
-				s = -1f;
-			}
-			if (d > 0.9995f) return Lerp(a, new Quaternion(s * b.x, s * b.y, s * b.z, s * b.w), t);
-			double th = Math.Acos(d), sn = Math.Sin(th);
-			float wa = (float)(Math.Sin((1 - t) * th) / sn), wb = s * (float)(Math.Sin(t * th) / sn);
-			return new Quaternion(wa * a.x + wb * b.x, wa * a.y + wb * b.y, wa * a.z + wb * b.z, wa * a.w + wb * b.w);
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b) {
 			return new Quaternion(
 				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -406,40 +376,7 @@ namespace UnityEngine {
 			return MultiplyPoint3x4(p) / w;
 		}
 
-		public Vector3 MultiplyVector(Vector3 v) {
-			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z,
-				m10 * v.x + m11 * v.y + m12 * v.z,
-				m20 * v.x + m21 * v.y + m22 * v.z);
-		}
-
 		// Affine inverse: assumes the bottom row is (0, 0, 0, 1).
-		public Matrix4x4 inverse {
-			get {
-				Matrix4x4 r = new Matrix4x4();
-				r.m00 = m11 * m22 - m12 * m21;
-				r.m01 = m02 * m21 - m01 * m22;
-				r.m02 = m01 * m12 - m02 * m11;
-				r.m10 = m12 * m20 - m10 * m22;
-				r.m11 = m00 * m22 - m02 * m20;
-				r.m12 = m02 * m10 - m00 * m12;
-				r.m20 = m10 * m21 - m11 * m20;
-				r.m21 = m01 * m20 - m00 * m21;
-				r.m22 = m00 * m11 - m01 * m10;
-				float det = m00 * r.m00 + m01 * r.m10 + m02 * r.m20;
-				if (det == 0f) return zero;
-				for (int i = 0; i < 3; i++) {
-					for (int j = 0; j < 3; j++) {
-						r[i, j] /= det;
-					}
-				}
-				Vector3 t = -r.MultiplyVector(new Vector3(m03, m13, m23));
-				r.m03 = t.x;
-				r.m13 = t.y;
-				r.m23 = t.z;
-				r.m33 = 1f;
-				return r;
-			}
-		}
 	}
 
 	public static class Mathf {
@@ -455,7 +392,6 @@ namespace UnityEngine {
 		public static float Tan(float f) { return (float)Math.Tan(f); }
 		public static float Asin(float f) { return (float)Math.Asin(f); }
 		public static float Acos(float f) { return (float)Math.Acos(f); }
-		public static float Atan(float f) { return (float)Math.Atan(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
@@ -483,10 +419,7 @@ namespace UnityEngine {
 		public static float Exp(float p) { return (float)Math.Exp(p); }
 		public static float Log(float f) { return (float)Math.Log(f); }
 		public static float Log(float f, float p) { return (float)Math.Log(f, p); }
-		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Round(float f) { return (float)Math.Round(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
@@ -496,24 +429,13 @@ namespace UnityEngine {
 		public static float Clamp01(float v) { return v < 0f ? 0f : v > 1f ? 1f : v; }
 
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float InverseLerp(float a, float b, float v) { return a != b ? Clamp01((v - a) / (b - a)) : 0f; }
 
 		public static float LerpAngle(float a, float b, float t) {
 			return a + DeltaAngle(a, b) * Clamp01(t);
 		}
 
-		public static float MoveTowards(float current, float target, float maxDelta) {
-			if (Math.Abs(target - current) <= maxDelta) return target;
-			return current + Sign(target - current) * maxDelta;
-		}
-
 		public static float Repeat(float t, float length) {
 			return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-		}
-
-		public static float PingPong(float t, float length) {
-			t = Repeat(t, length * 2f);
-			return length - Math.Abs(t - length);
 		}
 
 		// Shortest signed difference, in -180..180.
@@ -529,22 +451,6 @@ namespace UnityEngine {
 		}
 
 		// Critically damped spring; the caller passes the frame time.
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime) {
-			smoothTime = Math.Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime, k = omega * deltaTime;
-			float e = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
-			float maxChange = maxSpeed * smoothTime;
-			float change = Clamp(current - target, -maxChange, maxChange);
-			float goal = current - change;
-			float temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * e;
-			float result = goal + (change + temp) * e;
-			if (target - current > 0f == result > target) {
-				result = target;
-				currentVelocity = 0f;
-			}
-			return result;
-		}
 
 		public static bool Approximately(float a, float b) {
 			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
@@ -559,13 +465,6 @@ namespace UnityEngine {
 			v |= v >> 16;
 			return v + 1;
 		}
-
-		public static int ClosestPowerOfTwo(int v) {
-			int next = NextPowerOfTwo(v), prev = next >> 1;
-			return next - v <= v - prev ? next : prev;
-		}
-
-		public static bool IsPowerOfTwo(int v) { return v > 0 && (v & (v - 1)) == 0; }
 
 		// 2D gradient noise on a fixed, self-made permutation; 0.5 at integer points, within 0..1.
 		static readonly int[] perm = MakePermutation();
@@ -626,16 +525,9 @@ namespace UnityEngine {
 		}
 
 		public static Color red { get { return new Color(1f, 0f, 0f); } }
-		public static Color green { get { return new Color(0f, 1f, 0f); } }
-		public static Color blue { get { return new Color(0f, 0f, 1f); } }
 		public static Color white { get { return new Color(1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-		public static Color grey { get { return gray; } }
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-		public static Color yellow { get { return new Color(1f, 0.92f, 0.016f); } }
-		public static Color cyan { get { return new Color(0f, 1f, 1f); } }
-		public static Color magenta { get { return new Color(1f, 0f, 1f); } }
 
 		public static Color Lerp(Color a, Color b, float t) {
 			t = Mathf.Clamp01(t);

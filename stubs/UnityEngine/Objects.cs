@@ -155,8 +155,6 @@ namespace UnityEngine {
 			foreach (Transform child in transform.m_Children) child.gameObject.SetActiveRecursively(state);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public Component AddComponent(Type componentType) {
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
@@ -173,7 +171,6 @@ namespace UnityEngine {
 			return null;
 		}
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component[] GetComponents(Type type) { return m_Components.FindAll(c => type.IsInstanceOfType(c)).ToArray(); }
 
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -258,16 +255,11 @@ namespace UnityEngine {
 			return b;
 		}
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value) {
-			MethodInfo m = Host.FindMethod(GetType(), methodName);
-			object routine = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-			return Host.StartCoroutine(this, (IEnumerator)routine, methodName);
+		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
+		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
+		public Coroutine StartCoroutine(string methodName) {
+			return Host.StartCoroutine(this, (IEnumerator)Host.FindMethod(GetType(), methodName).Invoke(this, null));
 		}
-		public void StopCoroutine(string methodName) { Host.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
 	}
 
 	public class YieldInstruction {}
@@ -275,7 +267,6 @@ namespace UnityEngine {
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Routine;
-		internal string m_Name;
 		internal object m_Wait;
 		internal float m_ResumeAt;
 		internal int m_StepFrame;
@@ -301,10 +292,6 @@ namespace UnityEngine {
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = Normalized(value); } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-		public Vector3 localEulerAngles {
-			get { return m_LocalRotation.eulerAngles; }
-			set { m_LocalRotation = Quaternion.Euler(value); }
-		}
 
 		public Vector3 position {
 			get { return m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition); }
@@ -369,7 +356,6 @@ namespace UnityEngine {
 		}
 
 		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
-		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int index) { return m_Children[index]; }
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 

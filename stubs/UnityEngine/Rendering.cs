@@ -75,7 +75,6 @@ namespace UnityEngine {
 		public static void SetGlobalMatrix(string propertyName, Matrix4x4 mat) { s_Globals[propertyName] = mat; }
 		public static void SetGlobalVector(string propertyName, Vector4 vec) { s_Globals[propertyName] = vec; }
 		public static void SetGlobalColor(string propertyName, Color color) { s_Globals[propertyName] = color; }
-		public static void SetGlobalFloat(string propertyName, float value) { s_Globals[propertyName] = value; }
 	}
 
 	public class Material : Object {
@@ -123,10 +122,6 @@ namespace UnityEngine {
 			return m_Floats.TryGetValue(propertyName, out value) ? value : 0f;
 		}
 		public void SetVector(string propertyName, Vector4 vector) { m_Vectors[propertyName] = vector; }
-		public Vector4 GetVector(string propertyName) {
-			Vector4 value;
-			return m_Vectors.TryGetValue(propertyName, out value) ? value : Vector4.zero;
-		}
 		public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
 		public Color GetColor(string propertyName) {
 			Color value;

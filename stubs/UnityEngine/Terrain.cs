@@ -56,10 +56,6 @@ namespace UnityEngine {
 					m_Heights[yBase + y, xBase + x] = Mathf.Clamp01(heights[y, x]);
 		}
 
-		public float GetHeight(int x, int y) {
-			return Sample(x, y) * m_Size.y;
-		}
-
 		float Sample(int x, int y) {
 			return m_Heights[Mathf.Clamp(y, 0, m_Resolution - 1), Mathf.Clamp(x, 0, m_Resolution - 1)];
 		}
