@@ -1,17 +1,8 @@
-using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class DrivingTests {
 	static BoxCollider ground;
-
-	static GameObject Child(GameObject root, string name, Vector3 at, params Type[] components) {
-		var go = new GameObject(name, components);
-		go.transform.parent = root.transform;
-		go.transform.localPosition = at;
-		return go;
-	}
 
 	// The level around the game's car prefab: T the car script, W its wheel script, the wheels by name and place.
 	static dynamic Build<T, W>(Vector3 at, params (string name, float x, float z)[] wheels) where T : MonoBehaviour where W : Wheel {
@@ -22,24 +13,9 @@ public class DrivingTests {
 		ground = Scene.Add<BoxCollider>("Ground");
 		ground.size = new Vector3(1000f, 1f, 1000f);
 		ground.transform.position = new Vector3(0f, -0.5f, 0f);
-		var root = new GameObject("Car", typeof(Rigidbody), typeof(BoxCollider));
-		root.layer = 2; // Ignore Raycast: the wheels' rays pass the body
-		root.transform.position = at;
-		root.rigidbody.mass = 10f;
-		((BoxCollider)root.collider).center = new Vector3(0f, 0.8f, 0f);
-		((BoxCollider)root.collider).size = new Vector3(1.6f, 0.6f, 3.6f);
-		Child(root, "Mirror", Vector3.zero);
-		T car = root.AddComponent<T>();
-		foreach (FieldInfo f in typeof(T).GetFields()) {
-			if (f.FieldType == typeof(AudioClip)) f.SetValue(car, Scene.Clip(1f));
-			else if (f.FieldType == typeof(Camera) || f.FieldType == typeof(ParticleEmitter)) f.SetValue(car, Child(root, f.Name, Vector3.zero, f.FieldType).GetComponent(f.FieldType));
-			else if (f.FieldType == typeof(Transform) && !f.Name.StartsWith("wheel")) {
-				GameObject source = Child(root, f.Name, Vector3.zero, typeof(AudioSource));
-				source.audio.clip = Scene.Clip(1f);
-				f.SetValue(car, source.transform);
-			}
-		}
-		foreach (var w in wheels) typeof(T).GetField("wheel" + w.name).SetValue(car, Child(root, "wheel" + w.name, new Vector3(w.x, 0f, w.z), typeof(W)).transform);
+		T car = Scene.Car<T, W>(wheels);
+		car.transform.position = at;
+		car.rigidbody.mass = 10f;
 		dynamic c = car;
 		c.frontWheelSteering = c.frontWheelDrive = c.rearWheelDrive = true;
 		c.maxSteeringAngle = 30f;

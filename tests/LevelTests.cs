@@ -24,9 +24,9 @@ class Level {
 		game.timer = timer = Scene.Add<GUIText>("timer");
 		game.countdown = countdown = Scene.Add<GUIText>("countdown");
 		game.pause_gui = Scene.Add<GUITexture>("pause_gui").transform;
-		game.camMain = camMain = Cam("camera_Main", null);
+		game.camMain = camMain = Cam("camera_Main");
 		camMain.gameObject.AddComponent<SmoothFollow>();
-		game.camTop = camTop = Cam("camera_Top", null);
+		game.camTop = camTop = Cam("camera_Top");
 		speedoManager gauge = Scene.Add<speedoManager>("speedo");
 		gauge.gameObject.AddComponent<GUITexture>();
 		gauge.speedo = Textures(51);
@@ -44,7 +44,7 @@ class Level {
 		foreach (Vector3 s in spawns) {
 			Tagged("spawn", s);
 			var ground = new GameObject("ground", typeof(BoxCollider));
-			ground.transform.position = s - new Vector3(0f, 1.351f, 0f);
+			ground.transform.position = s - new Vector3(0f, 1.051f, 0f);
 			ground.GetComponent<BoxCollider>().size = new Vector3(30f, 1f, 30f);
 		}
 		game.car1 = CarPrefab();
@@ -59,47 +59,14 @@ class Level {
 	}
 
 	static GameObject CarPrefab() {
-		var root = new GameObject("car1", typeof(Rigidbody), typeof(BoxCollider));
-		root.GetComponent<BoxCollider>().size = new Vector3(2f, 1f, 4f);
-		Car car = root.AddComponent<Car>();
+		Car car = Scene.Car<Car, Wheel>(("FL", -0.8f, 1.2f), ("FR", 0.8f, 1.2f), ("BL", -0.8f, -1.2f), ("BR", 0.8f, -1.2f));
 		car.maxMotorSpeed = car.highSpeed = 30f;
-		Transform Child(string name, params Type[] types) {
-			var go = new GameObject(name, types);
-			go.transform.parent = root.transform;
-			return go.transform;
-		}
-		Transform W(string name, float x, float z) {
-			Transform t = Child(name, typeof(Wheel));
-			t.localPosition = new Vector3(x, -0.3f, z);
-			return t;
-		}
-		car.wheelFL = W("FL", -0.8f, 1.2f);
-		car.wheelFR = W("FR", 0.8f, 1.2f);
-		car.wheelBL = W("BL", -0.8f, -1.2f);
-		car.wheelBR = W("BR", 0.8f, -1.2f);
-		var sounds = new Transform[6];
-		for (int i = 0; i < 6; i++) (sounds[i] = Child("audio" + i, typeof(AudioSource))).audio.clip = Scene.Clip(1f);
-		car.audio_engine = sounds[0];
-		car.audio_spinout = sounds[1];
-		car.audio_hangtime = sounds[2];
-		car.audio_brakes = sounds[3];
-		car.bump = sounds[4];
-		car.audioBonus = sounds[5];
-		car.exhaust_l = Child("exhaust_l", typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
-		car.exhaust_r = Child("exhaust_r", typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
-		car.teleport_particle = car.pink_particles = car.green_particles = car.yellow_particles = car.blue_particles = car.red_particles =
-			Host.Prefab(new GameObject("sparks", typeof(ParticleEmitter))).GetComponent<ParticleEmitter>();
-		Transform graphics = Child("Graphics");
-		car.camPOV = Cam("camera_POV", graphics);
-		car.camLOCK = Cam("camera_LOCK", graphics);
-		Child("Mirror");
-		return Host.Prefab(root);
+		return Host.Prefab(car.gameObject);
 	}
 
-	static Camera Cam(string name, Transform parent) {
+	static Camera Cam(string name) {
 		var go = new GameObject(name, typeof(Camera), typeof(MotionBlur), typeof(GlowEffect));
 		go.GetComponent<MotionBlur>().enabled = false;
-		if (parent) go.transform.parent = parent;
 		return go.camera;
 	}
 

@@ -23,6 +23,44 @@ static class Scene {
 		return new GameObject(name).AddComponent<T>();
 	}
 
+	static GameObject Child(Transform parent, string name, params Type[] components) {
+		var go = new GameObject(name, components);
+		go.transform.parent = parent;
+		return go;
+	}
+
+	// The game's car prefab: the car script T on a body, its wheels W by name and place, the audio sources, exhaust and
+	// particles its fields name, the Mirror, and Graphics/camera_POV and camera_LOCK with their image effects.
+	public static T Car<T, W>(params (string name, float x, float z)[] wheels) where T : MonoBehaviour where W : Wheel {
+		var root = new GameObject("Car", typeof(Rigidbody), typeof(BoxCollider));
+		root.layer = 2; // Ignore Raycast: the wheels' rays pass the body
+		((BoxCollider)root.collider).center = new Vector3(0f, 0.8f, 0f);
+		((BoxCollider)root.collider).size = new Vector3(1.6f, 0.6f, 3.6f);
+		Transform graphics = Child(root.transform, "Graphics").transform;
+		Child(root.transform, "Mirror");
+		T car = root.AddComponent<T>();
+		foreach (FieldInfo f in typeof(T).GetFields()) {
+			if (f.FieldType == typeof(AudioClip)) f.SetValue(car, Clip(1f));
+			else if (f.FieldType == typeof(Camera)) {
+				GameObject cam = Child(graphics, "camera_" + f.Name.Substring(3), typeof(Camera), typeof(MotionBlur), typeof(GlowEffect));
+				cam.GetComponent<MotionBlur>().enabled = false;
+				f.SetValue(car, cam.camera);
+			}
+			else if (f.FieldType == typeof(ParticleEmitter)) f.SetValue(car, Child(root.transform, f.Name, f.FieldType).GetComponent(f.FieldType));
+			else if (f.FieldType == typeof(Transform) && !f.Name.StartsWith("wheel")) {
+				GameObject source = Child(root.transform, f.Name, typeof(AudioSource));
+				source.audio.clip = Clip(1f);
+				f.SetValue(car, source.transform);
+			}
+		}
+		foreach (var w in wheels) {
+			GameObject wheel = Child(root.transform, "wheel" + w.name, typeof(W));
+			wheel.transform.localPosition = new Vector3(w.x, 0f, w.z);
+			typeof(T).GetField("wheel" + w.name).SetValue(car, wheel.transform);
+		}
+		return car;
+	}
+
 	public static AudioClip Clip(float length) {
 		return new AudioClip { name = "clip", length = length };
 	}
