@@ -103,12 +103,7 @@ public class DrivingTests {
 		car.SendMessage("OnCollisionExit", new Collision(ground));
 		AudioSource hang = car.audio_hangtime.audio, music = GameManager.instance.audioclip.audio;
 		Host.Press("left shift");
-		for (int i = 0; i < 10; i++) {
-			Host.Press("up");
-			Host.Frame();
-			Host.Release("up");
-			Host.Frame();
-		}
+		for (int i = 0; i < 10; i++) Scene.Tap("up");
 		Host.Release("left shift");
 		Host.RunSeconds(0.8f);
 		Assert.Equal(1, GameManager.superSpin);

@@ -87,14 +87,6 @@ class Level {
 		return go;
 	}
 
-	// Presses a key or button for one frame, then releases it for one (Down acts in the first, Up in the second).
-	public static void Tap(string key) {
-		Host.Press(key);
-		Host.Frame();
-		Host.Release(key);
-		Host.Frame();
-	}
-
 	public static bool Near(Vector3 a, Vector3 b, float tolerance = 1e-3f) {
 		return Vector3.Distance(a, b) < tolerance;
 	}
@@ -167,31 +159,31 @@ public class LevelTests {
 		var lv = new Level("crazy");
 		GameManager.opt_speedo = true;
 		Host.Frame();
-		Level.Tap("Pause");
+		Scene.Tap("Pause");
 		Assert.Equal(1f, Time.timeScale);
 		lv.Go();
-		Level.Tap("Speedo");
+		Scene.Tap("Speedo");
 		Assert.False(lv.speedo.active || GameManager.opt_speedo);
 		Assert.Equal(0, PlayerPrefs.GetInt("opt_speedo", 9));
-		Level.Tap("Speedo");
+		Scene.Tap("Speedo");
 		Assert.True(lv.speedo.active && GameManager.opt_speedo);
 		Assert.Equal(1, PlayerPrefs.GetInt("opt_speedo"));
 		Assert.False(gameTimer.rev_mirror.active);
-		Level.Tap("rearViewmirror");
+		Scene.Tap("rearViewmirror");
 		Assert.True(gameTimer.rev_mirror.active && GameManager.opt_mirror);
 		Assert.Equal(1, PlayerPrefs.GetInt("opt_mirror"));
-		Level.Tap("Pause");
+		Scene.Tap("Pause");
 		Assert.True(GameManager.pausing && lv.game.pause_gui.guiTexture.enabled);
 		float t = Time.time;
 		Host.Frames(10);
 		Assert.Equal(t, Time.time);
-		Level.Tap("Pause");
+		Scene.Tap("Pause");
 		Assert.False(GameManager.pausing || lv.game.pause_gui.guiTexture.enabled);
 		Assert.Equal(1f, Time.timeScale);
 		string[] keys = { "camMain", "camTop", "camPOV", "camLOCK" };
 		Camera[] cams = { lv.camMain, lv.camTop, gameTimer.camPOV, gameTimer.camLOCK };
 		foreach (int i in new[] { 1, 2, 3, 0 }) {
-			Level.Tap(keys[i]);
+			Scene.Tap(keys[i]);
 			for (int j = 0; j < 4; j++) Assert.Equal(i == j, cams[j].enabled);
 		}
 	}

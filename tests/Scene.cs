@@ -61,6 +61,14 @@ static class Scene {
 		return car;
 	}
 
+	// Presses a key or button for one frame, then releases it for one (Down acts in the first, Up in the second).
+	public static void Tap(string key) {
+		Host.Press(key);
+		Host.Frame();
+		Host.Release(key);
+		Host.Frame();
+	}
+
 	public static AudioClip Clip(float length) {
 		return new AudioClip { name = "clip", length = length };
 	}
