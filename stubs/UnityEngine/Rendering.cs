@@ -172,7 +172,6 @@ namespace UnityEngine {
 			return true;
 		}
 		public bool IsCreated() { return m_Created && this; }
-		public void Release() { m_Created = false; }
 	}
 
 	public static class Graphics {
@@ -192,22 +191,6 @@ namespace UnityEngine {
 	}
 
 	public class MeshFilter : Component {
-		bool m_Instanced;
 		public Mesh sharedMesh;
-
-		// The filter's own copy of the shared mesh, made on first use.
-		public Mesh mesh {
-			get {
-				if (!m_Instanced && sharedMesh != null) {
-					sharedMesh = (Mesh)Instantiate(sharedMesh);
-					m_Instanced = true;
-				}
-				return sharedMesh;
-			}
-			set {
-				sharedMesh = value;
-				m_Instanced = true;
-			}
-		}
 	}
 }
