@@ -15,19 +15,8 @@ public class DrivingTests {
 		ground.transform.position = new Vector3(0f, -0.5f, 0f);
 		T car = Scene.Car<T, W>(wheels);
 		car.transform.position = at;
-		car.rigidbody.mass = 10f;
-		dynamic c = car;
-		c.frontWheelSteering = c.frontWheelDrive = c.rearWheelDrive = true;
-		c.maxSteeringAngle = 30f;
-		c.minSteeringAngle = 10f;
-		c.highSpeed = 30f;
-		c.maxAcceleration = 10f;
-		c.maxMotorSpeed = 30f;
-		c.minTorque = 60f;
-		c.maxTorque = 150f;
-		c.motorDrag = 1f;
 		Host.Frame();
-		return c;
+		return car;
 	}
 
 	static dynamic BuildCar(float y) { return Build<Car, Wheel>(new Vector3(0f, y, 0f), ("FL", -0.9f, 1.3f), ("FR", 0.9f, 1.3f), ("BL", -0.9f, -1.3f), ("BR", 0.9f, -1.3f)); }
@@ -75,8 +64,20 @@ public class DrivingTests {
 	[Fact]
 	public void Driving() { Course(BuildCar(0.6f)); }
 
+	// The trike, then lifted into the air, where the right ctrl with an arrow spins it.
 	[Fact]
-	public void Trike() { Course(Build<CarTrike, WheelTrike>(new Vector3(0f, 0.6f, 0f), ("FL", -0.9f, 1.3f), ("FR", 0.9f, 1.3f), ("M", 0f, -1.3f))); }
+	public void Trike() {
+		dynamic trike = Build<CarTrike, WheelTrike>(new Vector3(0f, 0.6f, 0f), ("FL", -0.9f, 1.3f), ("FR", 0.9f, 1.3f), ("M", 0f, -1.3f));
+		Course(trike);
+		trike.transform.position += Vector3.up * 50f;
+		Host.Frame();
+		Rigidbody body = trike.rigidbody;
+		Assert.True(body.angularVelocity.magnitude < 0.1f);
+		Host.Press("right ctrl");
+		Scene.Tap("left");
+		Host.Release("right ctrl");
+		Assert.True(body.angularVelocity.magnitude > 0.3f, "spins: " + body.angularVelocity);
+	}
 
 	// The camera ends behind and above a target that moves and faces another way than the camera did.
 	[Fact]

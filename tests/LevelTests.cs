@@ -59,9 +59,7 @@ class Level {
 	}
 
 	static GameObject CarPrefab() {
-		Car car = Scene.Car<Car, Wheel>(("FL", -0.8f, 1.2f), ("FR", 0.8f, 1.2f), ("BL", -0.8f, -1.2f), ("BR", 0.8f, -1.2f));
-		car.maxMotorSpeed = car.highSpeed = 30f;
-		return Host.Prefab(car.gameObject);
+		return Host.Prefab(Scene.Car<Car, Wheel>(("FL", -0.8f, 1.2f), ("FR", 0.8f, 1.2f), ("BL", -0.8f, -1.2f), ("BR", 0.8f, -1.2f)).gameObject);
 	}
 
 	static Camera Cam(string name) {
@@ -186,6 +184,31 @@ public class LevelTests {
 			Scene.Tap(keys[i]);
 			for (int j = 0; j < 4; j++) Assert.Equal(i == j, cams[j].enabled);
 		}
+		// The car's mirror turn and jump work again once their buttons are released and their second has passed.
+		Transform car = lv.carGo.transform;
+		GameManager.mirrorEnabled = GameManager.teleportEnabled = true;
+		float rest = car.position.y;
+		for (int round = 0; round < 2; round++) {
+			float yaw = car.eulerAngles.y;
+			Scene.Tap("mirror");
+			Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(yaw + 180f, car.eulerAngles.y)), 0f, 1f);
+			Scene.Tap("jump");
+			Level.Until(() => car.position.y > rest + 1f, 0.5f);
+			Host.RunSeconds(1.5f);
+		}
+		// A teleport puts the car on the place's spot with the camera behind it in the same frame; then the car is free
+		// to go and the next teleport can be used.
+		Vector3 spot = new Vector3(-22.75653f, 33.09817f, 20.30738f);
+		Scene.Tap("teleport");
+		Vector3 cam = lv.camMain.transform.position;
+		Assert.True(Level.Near(spot, car.position));
+		Assert.Equal(5f, cam.y - car.position.y, 3);
+		Assert.Equal(10f, Vector2.Distance(new Vector2(cam.x, cam.z), new Vector2(car.position.x, car.position.z)), 3);
+		Host.RunSeconds(0.5f);
+		Assert.False(Level.Near(spot, car.position, 0.5f));
+		Scene.Tap("teleport");
+		Assert.True(Level.Near(spot, car.position));
+		Assert.Equal(1, GameManager.teleports);
 	}
 
 	[Fact]
@@ -284,6 +307,11 @@ public class LevelTests {
 		lv.Go();
 		Assert.Same(top.top_noBonus, top.guiTexture.texture);
 		Assert.DoesNotContain(top.transform.Cast<Transform>(), t => t.gameObject.active);
+		// The FPS Counter shows only while its option is on.
+		Assert.False(rate.guiText.enabled);
+		GameManager.opt_fps = true;
+		Host.Frame();
+		Assert.True(rate.guiText.enabled);
 		Assert.Equal("50", rate.guiText.text);
 		// Nitro: off until the pickup, drains 20 a second while held, recharges 2 a second.
 		Assert.False(nitro.guiTexture.enabled);
@@ -299,7 +327,24 @@ public class LevelTests {
 		Host.RunSeconds(1f);
 		Assert.Equal(1f, GameManager.nitro);
 		Assert.InRange(GameManager.nitroTime - held, 1.9f, 2.1f);
-		// The speedo shows the car's km/h, at most 100.
+		// Half a second of throttle from rest: holding the nitro makes the car faster.
+		Transform car = lv.carGo.transform;
+		Vector3 start = car.position;
+		float Throttle(bool boost) {
+			car.position = start;
+			car.rigidbody.velocity = Vector3.zero;
+			car.GetComponent<Car>().motorSpeed = 0f;
+			if (boost) Host.Press("nitro");
+			Host.SetAxis("Vertical", 1f);
+			Host.RunSeconds(0.5f);
+			Host.SetAxis("Vertical", 0f);
+			Host.Release("nitro");
+			return car.rigidbody.velocity.magnitude;
+		}
+		float plain = Throttle(false), boosted = Throttle(true);
+		Assert.True(boosted > plain * 1.5f, plain + " -> " + boosted);
+		// The speedo shows the car's km/h, at most 100 (in the air, where no wheel holds the car back).
+		car.position += Vector3.up * 50f;
 		speedoManager gauge = lv.speedo.GetComponent<speedoManager>();
 		foreach (var (speed, text) in new[] { (20f, "072"), (50f, "100") }) {
 			lv.carGo.rigidbody.velocity = new Vector3(0f, 0f, speed);

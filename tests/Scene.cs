@@ -30,7 +30,7 @@ static class Scene {
 	}
 
 	// The game's car prefab: the car script T on a body, its wheels W by name and place, the audio sources, exhaust and
-	// particles its fields name, the Mirror, and Graphics/camera_POV and camera_LOCK with their image effects.
+	// particles its fields name, the Mirror, Graphics/camera_POV and camera_LOCK with their image effects, and its tuning.
 	public static T Car<T, W>(params (string name, float x, float z)[] wheels) where T : MonoBehaviour where W : Wheel {
 		var root = new GameObject("Car", typeof(Rigidbody), typeof(BoxCollider));
 		root.layer = 2; // Ignore Raycast: the wheels' rays pass the body
@@ -58,6 +58,16 @@ static class Scene {
 			wheel.transform.localPosition = new Vector3(w.x, 0f, w.z);
 			typeof(T).GetField("wheel" + w.name).SetValue(car, wheel.transform);
 		}
+		root.rigidbody.mass = 10f;
+		dynamic c = car;
+		c.frontWheelSteering = c.frontWheelDrive = c.rearWheelDrive = true;
+		c.maxSteeringAngle = 30f;
+		c.minSteeringAngle = 10f;
+		c.highSpeed = c.maxMotorSpeed = 30f;
+		c.maxAcceleration = 10f;
+		c.minTorque = 60f;
+		c.maxTorque = 150f;
+		c.motorDrag = 1f;
 		return car;
 	}
 

@@ -81,6 +81,7 @@ public class TreeTests {
 				for (int i = 0; i < v.Length; i += 4) {
 					Rect area = r.m_ImposterRenderTexture.GetArea(offset[i + 3].y > 15 ? 1 : 0);
 					Assert.True(v[i] == v[i + 3] && uv[i] == new Vector2(area.x, area.y) && uv[i + 3] == new Vector2(area.xMax, area.yMax));
+					Assert.Equal(1f, d.mesh.colors[i].a); // drawn whole
 					(d.mesh.name == "tree billboard" ? batched : close).Add(v[i]);
 				}
 			}

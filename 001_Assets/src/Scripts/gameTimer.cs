@@ -240,6 +240,18 @@ public class gameTimer : UnityEngine.MonoBehaviour
 						pause_gui.guiTexture.enabled = true;
 					}
 				}
+				if (UnityEngine.Input.GetButtonUp("jump"))
+				{
+					GameManager.jumping = false;
+				}
+				if (UnityEngine.Input.GetButtonUp("reset"))
+				{
+					GameManager.resetting = false;
+				}
+				if (UnityEngine.Input.GetButtonUp("mirror"))
+				{
+					GameManager.mirroring = false;
+				}
 				if (UnityEngine.Input.GetButtonUp("camMain"))
 				{
 					this.camMain.enabled = true;

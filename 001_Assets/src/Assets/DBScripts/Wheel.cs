@@ -18,8 +18,8 @@ public class Wheel : MonoBehaviour {
 	}
 
 	// Casts a ray down from the wheel: on ground within reach it holds the body up there (a spring), keeps it from
-	// sliding sideways and, when driven, pushes it along the wheel's forward direction toward speed, handing the
-	// ground's reaction back to the motor. Returns whether the wheel met ground.
+	// sliding sideways and, when driven, pushes it along the wheel's forward direction toward speed (times the nitro's
+	// boost), handing the ground's reaction back to the motor. Returns whether the wheel met ground.
 	protected bool Roll(Rigidbody body, Action<float> motor) {
 		Vector3 up = body.transform.up;
 		float reach = 2 * radius + suspensionTravel;
@@ -35,7 +35,7 @@ public class Wheel : MonoBehaviour {
 		body.AddForceAtPosition(side * (-Vector3.Dot(pointVelocity, side) * grip * share), hit.point);
 		if (driven) {
 			Vector3 forward = (transform.forward - hit.normal * Vector3.Dot(transform.forward, hit.normal)).normalized;
-			float slip = (speed - Vector3.Dot(pointVelocity, forward)) * traction * Time.fixedDeltaTime;
+			float slip = (speed * GameManager.nitro - Vector3.Dot(pointVelocity, forward)) * traction * Time.fixedDeltaTime;
 			body.AddForceAtPosition(forward * (slip * share / Time.fixedDeltaTime), hit.point);
 			motor(-slip);
 		}

@@ -25,6 +25,7 @@ public class fps : UnityEngine.MonoBehaviour
 
 	public void Update()
 	{
+		guiText.enabled = GameManager.opt_fps;
 		if (!GameManager.pausing)
 		{
 			timeleft -= UnityEngine.Time.deltaTime;

@@ -185,7 +185,7 @@ public class CarTrike : MonoBehaviour {
 					if(offGround)
 					{
 						//virada livre
-						if(Input.GetKey("left ctrl") || Input.GetKey("left ctrl")){
+						if(Input.GetKey("left ctrl") || Input.GetKey("right ctrl")){
 							if(Input.GetKeyDown("up"))
 								rigidbody.AddRelativeTorque(Vector3.right * 250);
 							if(Input.GetKeyDown("down"))

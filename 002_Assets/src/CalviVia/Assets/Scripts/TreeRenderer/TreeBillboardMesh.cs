@@ -6,8 +6,7 @@ internal partial class TreeRenderer
 {
 	// One quad per tree, vertices 4i to 4i+3: all four at the tree's foot, uv2 holding each corner's offset along the
 	// camera's right and up (which the billboard shader takes from UpdateShader), uv the prototype's imposter area.
-	// Close billboards fade in over the cross-fade distance, as the mesh trees fade out; those nearer, which stand for
-	// the trees past maximumMeshTrees, are drawn whole.
+	// Close billboards, the trees past maximumMeshTrees among them, are drawn whole.
 	void GenerateBillboardMesh (Mesh mesh, TreeInstance[] instances, bool closeup)
 	{
 		Vector3[] vertices = new Vector3[instances.Length * 4];
@@ -15,7 +14,6 @@ internal partial class TreeRenderer
 		Vector2[] offsets = new Vector2[instances.Length * 4];
 		Color[] colors = new Color[instances.Length * 4];
 		int[] triangles = new int[instances.Length * 6];
-		float meshTreeDistance = Mathf.Sqrt (m_SqrMeshTreeDistance);
 
 		for (int i=0;i<instances.Length;i++)
 		{
@@ -29,8 +27,6 @@ internal partial class TreeRenderer
 			Color color = instance.color;
 			if (m_UseLightmap)
 				color = color * instance.lightmapColor;
-			if (closeup && m_CrossFadeLength > 0.0f && instance.temporaryDistance > m_SqrMeshTreeDistance)
-				color.a *= Mathf.SmoothStep (0.0f, 1.0f, (Mathf.Sqrt (instance.temporaryDistance) - meshTreeDistance) / m_CrossFadeLength);
 
 			for (int corner=0;corner<4;corner++)
 			{
