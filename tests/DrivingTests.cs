@@ -9,6 +9,7 @@ public class DrivingTests {
 		Scene.Fresh();
 		Scene.Manager();
 		GameManager.can_start = true;
+		GameManager.opt_bumpsound = false; // "Turn Off Car Bump Sound" unticked: the landing is heard
 		foreach (string name in new[] { "superspinout", "trickmaster", "collectedError" }) Scene.Add<GUITexture>(name);
 		ground = Scene.Add<BoxCollider>("Ground");
 		ground.size = new Vector3(1000f, 1f, 1000f);
@@ -64,11 +65,18 @@ public class DrivingTests {
 	[Fact]
 	public void Driving() { Course(BuildCar(0.6f)); }
 
-	// The trike, then lifted into the air, where the right ctrl with an arrow spins it.
+	// The trike, then teleported and lifted into the air, where the right ctrl with an arrow spins it.
 	[Fact]
 	public void Trike() {
 		dynamic trike = Build<CarTrike, WheelTrike>(new Vector3(0f, 0.6f, 0f), ("FL", -0.9f, 1.3f), ("FR", 0.9f, 1.3f), ("M", 0f, -1.3f));
 		Course(trike);
+		GameManager.teleportEnabled = true;
+		GameManager.env_choice = 3;
+		Scene.Tap("teleport"); // to the place's spot, turned to its heading
+		Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(45.42066f, trike.transform.eulerAngles.y)), 0f, 1f);
+		GameObject gate = Level.Pickup("checkpoint");
+		trike.SendMessage("OnTriggerEnter", gate.collider);
+		Assert.True(gate); // only bonuses are taken away
 		trike.transform.position += Vector3.up * 50f;
 		Host.Frame();
 		Rigidbody body = trike.rigidbody;

@@ -209,6 +209,12 @@ public class LevelTests {
 		Scene.Tap("teleport");
 		Assert.True(Level.Near(spot, car.position));
 		Assert.Equal(1, GameManager.teleports);
+		// Another place's spot turns the car to its heading.
+		Host.RunSeconds(0.5f);
+		GameManager.env_choice = 2;
+		Scene.Tap("teleport");
+		Assert.True(Level.Near(new Vector3(37.47677f, 13.43068f, 11.34951f), car.position));
+		Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(261.0852f, car.eulerAngles.y)), 0f, 1f);
 	}
 
 	[Fact]
@@ -235,11 +241,11 @@ public class LevelTests {
 		Assert.Equal(50f, GameManager.nitroTime);
 		Assert.Equal(3, GameManager.teleports);
 		Assert.True(car.GetComponent<Car>().audioBonus.audio.isPlaying);
-		// A trigger of the same name within half a second is taken away but not counted.
+		// A trigger of the same name within half a second is neither counted nor taken away.
 		GameObject again = Level.Pickup("bonus_100p");
 		car.SendMessage("OnTriggerEnter", Level.Pickup("bonus_100p").collider);
 		car.SendMessage("OnTriggerEnter", again.collider);
-		Assert.False(again);
+		Assert.True(again);
 		Assert.Equal(2, GameManager.bon100);
 	}
 
@@ -265,7 +271,7 @@ public class LevelTests {
 		Assert.False(error.enabled);
 		car.SendMessage("OnTriggerEnter", three.collider);
 		Assert.Equal("02", next.text);
-		Assert.True(GameObject.Find("3"));
+		Assert.True(three); // left for later
 		Assert.Equal((0, 2), (GameManager.bubbleScore, GameManager.bubbleCount));
 		Assert.True(error.enabled);
 		Host.RunSeconds(2.1f);

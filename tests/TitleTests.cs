@@ -46,6 +46,10 @@ public class TitleTests {
 		Assert.Equal(0.5f, music.volume);
 		Assert.True(GameManager.opt_fps);
 		Assert.Equal(4, GameManager.car_choice);
+		// What no pref holds keeps its default.
+		Assert.Equal("crazy", GameManager.gameMode);
+		Assert.True(GameManager.opt_speedo && GameManager.opt_motionblur && GameManager.opt_bumpsound && GameManager.opt_gamebonus
+			&& GameManager.opt_lowspec && GameManager.opt_bonuslights && GameManager.opt_nighttimeoptimum);
 		// Sound set to "Just SFX": the track stays silent.
 		Scene.Fresh();
 		PlayerPrefs.SetInt("opt_sound", 1);
@@ -83,7 +87,7 @@ public class TitleTests {
 		Host.FlipToggle("Use Real Shadows");
 		Host.Frame();
 		Assert.Equal(0.3f, music.volume);
-		Assert.True(GameManager.opt_fps && GameManager.opt_lowspec);
+		Assert.True(GameManager.opt_fps && !GameManager.opt_lowspec);
 		Assert.Contains("Environment Casts Shadows", Host.guiTexts); // shown once real shadows are on
 		Time.timeScale = 0;
 		GameManager.pausing = true;
@@ -104,7 +108,7 @@ public class TitleTests {
 		Assert.Same(manager.Track4, manager.audioclip.audio.clip);
 		Assert.Equal(0.3f, manager.audioclip.audio.volume);
 		Assert.True(GameManager.opt_fps && GameManager.opt_realshadows);
-		Assert.True(GameManager.opt_lowspec);
+		Assert.False(GameManager.opt_lowspec);
 	}
 
 	[Fact]

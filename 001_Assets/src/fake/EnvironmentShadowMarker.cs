@@ -25,7 +25,7 @@ public class envShadowController : MonoBehaviour
 				var darkenLevel = 0.3f;
 	
 				var color = renderer.materials [i].color;
-				color.b = darkenLevel;
+				color = new Color(color.r * darkenLevel, color.g * darkenLevel, color.b * darkenLevel, color.a);
 				renderer.materials [i].color = color;
 				++i;
 			}

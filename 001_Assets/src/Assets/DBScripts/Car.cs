@@ -196,64 +196,64 @@ public class Car : MonoBehaviour {
 						GameManager.teleports = GameManager.teleports - 1;
 					}
 				} else {
-					Quaternion rootRotation;
+					Vector3 rootRotation;
 					switch (GameManager.env_choice) {
 						case 1:
 							transform.root.position = new Vector3(-22.75653f, 33.09817f, 20.30738f);
 							break;
 						case 2:
 							transform.root.position = new Vector3(37.47677f, 13.43068f, 11.34951f);
-							rootRotation = transform.root.rotation;
+							rootRotation = transform.root.eulerAngles;
 							rootRotation.y = 261.0852f;
-							transform.root.rotation = rootRotation;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 3:
 							transform.root.position = new Vector3(-0.9911242f, 13.64527f, -28.97608f);
-							rootRotation = transform.root.rotation;
+							rootRotation = transform.root.eulerAngles;
 							rootRotation.y = 45.42066f;
-							transform.root.rotation = rootRotation;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 4:
 							transform.root.position = new Vector3(7.778069f, 8.30661f, 32.73332f);
-							rootRotation = transform.root.rotation;
+							rootRotation = transform.root.eulerAngles;
 							rootRotation.y = 185.6572f;
-							transform.root.rotation = rootRotation;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 5:
 							transform.root.position = new Vector3(-2.880f, 61.000f, -1.564f);
-							rootRotation = transform.root.rotation;
+							rootRotation = transform.root.eulerAngles;
 							rootRotation.y = 261.0852f;
-							transform.root.rotation = rootRotation;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 6:
 							transform.root.position = new Vector3(-53.171f, 96.474f, 23.525f);
-							rootRotation = transform.root.rotation;
+							rootRotation = transform.root.eulerAngles;
 							rootRotation.y = 45.42066f;
-							transform.root.rotation = rootRotation;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 7:
 							transform.root.position = new Vector3(-51.000f, 86.152f, 6.700f);
-							rootRotation = transform.root.rotation;
+							rootRotation = transform.root.eulerAngles;
 							rootRotation.y = 106.000f;
-							transform.root.rotation = rootRotation;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 8:
 							transform.root.position = new Vector3(-218.228f, -25.180f, -165.910f);
-							rootRotation = transform.root.rotation;
+							rootRotation = transform.root.eulerAngles;
 							rootRotation.y = 0.000f;
-							transform.root.rotation = rootRotation;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 9:
 							transform.root.position = new Vector3(-33.790f, 12.480f, 100.900f);
-							rootRotation = transform.root.rotation;
+							rootRotation = transform.root.eulerAngles;
 							rootRotation.y = 88.000f;
-							transform.root.rotation = rootRotation;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 10:
 							transform.root.position = new Vector3(-6.140f, 71.950f, -7.344f);
-							rootRotation = transform.root.rotation;
+							rootRotation = transform.root.eulerAngles;
 							rootRotation.y = 76.000f;
-							transform.root.rotation = rootRotation;
+							transform.root.eulerAngles = rootRotation;
 							break;
 					}
 					Instantiate(teleport_particle, transform.position, Quaternion.identity);
@@ -566,9 +566,9 @@ public class Car : MonoBehaviour {
 				if (GameManager.instance.can_sfx()) {
 					audioBonus.audio.Play();
 				}
+				Destroy(collision.collider.gameObject);
 			}
 		}
-		Destroy(collision.collider.gameObject);
 		yield return new WaitForSeconds(0.500f);
 		GameManager.last_trig = string.Empty;
 	}

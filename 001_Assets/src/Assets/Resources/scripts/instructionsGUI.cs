@@ -77,7 +77,7 @@ public class instructionsGUI : MonoBehaviour {
 							GUILayout.Label("TELEPORT",@"sheader");
 							GUILayout.Label(@"Instantly teleport to the most difficult part of each level.",GUILayout.Width(Screen.width/3*2-50));
 						GUILayout.EndVertical();
-						scrollHeight = Screen.height-100;
+						scrollHeight = Screen.height + (1400-Screen.width);
 					break;
 				case 2:
 						GUILayout.BeginVertical();

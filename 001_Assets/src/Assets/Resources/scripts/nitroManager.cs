@@ -27,7 +27,7 @@ public class nitroManager : MonoBehaviour {
 				}
 			
 			int n = (int)GameManager.nitroTime;
-			if(n<0) n += nitro.Length;
+			if(n<0) n = 0;
 			guiTexture.texture = nitro[n];
 		}
 	}

@@ -266,65 +266,65 @@ public class CarTrike : MonoBehaviour {
 						case 2: //Mushroom_Mesa
 							transform.root.position = new Vector3(37.47677f, 13.43068f, 11.34951f);
 							float eulerY = 261.0852f;
-							Quaternion v0 = transform.root.rotation;
+							Vector3 v0 = transform.root.eulerAngles;
 							v0.y = eulerY;
-							transform.root.rotation = v0;
+							transform.root.eulerAngles = v0;
 							break;
 						case 3: //Potion_Party
 							transform.root.position = new Vector3(0.9911242f * -1, 13.64527f, 28.97608f * -1);
 							float eulerY1 = 45.42066f;
-							Quaternion v1 = transform.root.rotation;
+							Vector3 v1 = transform.root.eulerAngles;
 							v1.y = eulerY1;
-							transform.root.rotation = v1;
+							transform.root.eulerAngles = v1;
 							break;
 						case 4: //Space_Stars
 							transform.root.position = new Vector3(7.778069f, 8.30661f, 32.73332f);
 							float eulerY2 = 185.6572f;
-							Quaternion v2 = transform.root.rotation;
+							Vector3 v2 = transform.root.eulerAngles;
 							v2.y = eulerY2;
-							transform.root.rotation = v2;
+							transform.root.eulerAngles = v2;
 							break;
 						case 5: //Mars_Secret
 							transform.root.position = new Vector3(2.88f * -1, 61, 1.564f * -1);
 							float eulerY3 = 261.0852f;
-							Quaternion v3 = transform.root.rotation;
+							Vector3 v3 = transform.root.eulerAngles;
 							v3.y = eulerY3;
-							transform.root.rotation = v3;
+							transform.root.eulerAngles = v3;
 							break;
 						case 6: //Potion Secrt
 							transform.root.position = new Vector3(53.171f * -1, 96.474f, 23.525f);
 							float eulerY4 = 45.42066f;
-							Quaternion v4 = transform.root.rotation;
+							Vector3 v4 = transform.root.eulerAngles;
 							v4.y = eulerY4;
-							transform.root.rotation = v4;
+							transform.root.eulerAngles = v4;
 							break;
 						case 7: //Sky
 							transform.root.position = new Vector3(-51, 86.152f, 6.7f);
 							float eulerY5 = 106f;
-							Quaternion v5 = transform.root.rotation;
+							Vector3 v5 = transform.root.eulerAngles;
 							v5.y = eulerY5;
-							transform.root.rotation = v5;
+							transform.root.eulerAngles = v5;
 							break;
 						case 8: //Jungle
 							transform.root.position = new Vector3(218.228f * -1, 25.18f * -1, 165.91f * -1);
 							int eulerY6 = 0;
-							Quaternion v6 = transform.root.rotation;
+							Vector3 v6 = transform.root.eulerAngles;
 							v6.y = eulerY6;
-							transform.root.rotation = v6;
+							transform.root.eulerAngles = v6;
 							break;
 						case 9: //Swamp
 							transform.root.position = new Vector3(33.79f * -1, 12.48f, 100.9f);
 							int eulerY7 = 88;
-							Quaternion v7 = transform.root.rotation;
+							Vector3 v7 = transform.root.eulerAngles;
 							v7.y = eulerY7;
-							transform.root.rotation = v7;
+							transform.root.eulerAngles = v7;
 							break;
 						case 10: //Crystal
 							transform.root.position = new Vector3(6.14f * -1, 71.95f, 7.344f * -1);
 							int eulerY8 = 76;
-							Quaternion v8 = transform.root.rotation;
+							Vector3 v8 = transform.root.eulerAngles;
 							v8.y = eulerY8;
-							transform.root.rotation = v8;
+							transform.root.eulerAngles = v8;
 							break;
 						}
 
@@ -788,10 +788,10 @@ public class CarTrike : MonoBehaviour {
 				//play sound
 				if(GameManager.instance.can_sfx())
 					audioBonus.audio.Play();
+				Destroy(collision.collider.gameObject);
 			}
 				
 		}
-		Destroy(collision.collider.gameObject);
 
 		//sistem for triggers
 		yield return new WaitForSeconds(0.5f);

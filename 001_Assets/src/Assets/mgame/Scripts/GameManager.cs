@@ -108,7 +108,7 @@ public class GameManager : MonoBehaviour {
     DontDestroyOnLoad(this);
     DontDestroyOnLoad(audioclip);
 
-    gameMode = PlayerPrefs.GetString("gameMode");
+    gameMode = PlayerPrefs.GetString("gameMode",gameMode);
     filterHS = PlayerPrefs.GetInt("filterHS");
     filterGS = PlayerPrefs.GetInt("filterGS");
     filterC = PlayerPrefs.GetInt("filterC",0);
@@ -124,21 +124,21 @@ public class GameManager : MonoBehaviour {
     opt_sound = PlayerPrefs.GetInt("opt_sound",opt_sound);
     opt_volume = PlayerPrefs.GetFloat("opt_volume",opt_volume);
     opt_music  = PlayerPrefs.GetInt("opt_music", opt_music);
-    if (PlayerPrefs.GetInt("opt_bumpsound") == 0) opt_bumpsound = false; else opt_bumpsound = true;
+    if (PlayerPrefs.GetInt("opt_bumpsound",1) == 0) opt_bumpsound = false; else opt_bumpsound = true;
     if (PlayerPrefs.GetInt("opt_mirror") == 0) opt_mirror = false; else opt_mirror = true;
-    if (PlayerPrefs.GetInt("opt_speedo") == 0) opt_speedo = false; else opt_speedo = true;
+    if (PlayerPrefs.GetInt("opt_speedo",1) == 0) opt_speedo = false; else opt_speedo = true;
     if (PlayerPrefs.GetInt("opt_bloom") == 0) opt_bloom = false; else opt_bloom = true;
     opt_gameadd = false;
-    if (PlayerPrefs.GetInt("opt_gamebonus") == 0) opt_gamebonus = false; else opt_gamebonus = true;
+    if (PlayerPrefs.GetInt("opt_gamebonus",1) == 0) opt_gamebonus = false; else opt_gamebonus = true;
     opt_gamepowerups = false;
     if (PlayerPrefs.GetInt("opt_forcelights") == 0) opt_forcelights = false; else opt_forcelights = true;
-    if (PlayerPrefs.GetInt("opt_lowspec") == 0) opt_lowspec = false; else opt_lowspec = true;
-    if (PlayerPrefs.GetInt("opt_bonuslights") == 0) opt_bonuslights = false; else opt_bonuslights = true;
-    if (PlayerPrefs.GetInt("opt_motionblur") == 0) opt_motionblur = false; else opt_motionblur = true;
+    if (PlayerPrefs.GetInt("opt_lowspec",1) == 0) opt_lowspec = false; else opt_lowspec = true;
+    if (PlayerPrefs.GetInt("opt_bonuslights",1) == 0) opt_bonuslights = false; else opt_bonuslights = true;
+    if (PlayerPrefs.GetInt("opt_motionblur",1) == 0) opt_motionblur = false; else opt_motionblur = true;
     if (PlayerPrefs.GetInt("opt_realshadows") == 0) opt_realshadows = false; else opt_realshadows = true;
     if (PlayerPrefs.GetInt("opt_environmentshadows") == 0) opt_environmentshadows = false; else opt_environmentshadows = true;
     opt_nighttime = PlayerPrefs.GetInt("opt_nighttime",opt_nighttime);
-    if (PlayerPrefs.GetInt("opt_nighttimeoptimum") == 0) opt_nighttimeoptimum = false; else opt_nighttimeoptimum = true;
+    if (PlayerPrefs.GetInt("opt_nighttimeoptimum",1) == 0) opt_nighttimeoptimum = false; else opt_nighttimeoptimum = true;
 
 }
 

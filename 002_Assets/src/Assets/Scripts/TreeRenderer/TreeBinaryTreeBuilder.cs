@@ -83,8 +83,9 @@ internal partial class TreeBinaryTreeBuilder
 	static void EncapsulateBounds (ref Bounds bounds, TreeInstance instance, TreeDatabase.Prototype[] prototypes, Vector3 scale)
 	{
 		Vector3 position = Vector3.Scale (instance.position, scale);
-		bounds.Encapsulate (position + prototypes[instance.prototypeIndex].bounds.min);
-		bounds.Encapsulate (position + prototypes[instance.prototypeIndex].bounds.max);
+		Vector3 widthScale = new Vector3(instance.widthScale, instance.heightScale, instance.widthScale);
+		bounds.Encapsulate (position + Vector3.Scale (widthScale, prototypes[instance.prototypeIndex].bounds.min));
+		bounds.Encapsulate (position + Vector3.Scale (widthScale, prototypes[instance.prototypeIndex].bounds.max));
 	}
 	
 	static int[] CalculateSupportedInstances (TreeInstance[] instances, TreeDatabase.Prototype[] prototypes)
