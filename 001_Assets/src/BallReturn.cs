@@ -8,7 +8,7 @@ public class BallReturn : MonoBehaviour
 	{
 		if (other.name.IndexOf("Pinball") > -1)
 		{
-			other.transform.position = new Vector3(26.3213f * -1, 6.224166f * -1, 43.32477f);
+			other.transform.position = new Vector3(-26.3213f, -6.224166f, 43.32477f);
 		}
 	}
 

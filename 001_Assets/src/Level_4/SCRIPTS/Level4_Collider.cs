@@ -12,12 +12,12 @@ public class Level4_Collider : MonoBehaviour
 	public void OnCollisionEnter (Collision collision)
 	{
 		if(padd.paddles) {
-			var m = collision.transform.root.rigidbody.velocity;
-			m.z = -20;
-			collision.transform.root.rigidbody.velocity = m;
-			var u = collision.transform.root.rigidbody.velocity;
-			u.y = 10;
-			collision.transform.root.rigidbody.velocity = u;
+			var velocity = collision.transform.root.rigidbody.velocity;
+			velocity.z = -20;
+			collision.transform.root.rigidbody.velocity = velocity;
+			velocity = collision.transform.root.rigidbody.velocity;
+			velocity.y = 10;
+			collision.transform.root.rigidbody.velocity = velocity;
 			padd.paddles = false;
 		}
 	}

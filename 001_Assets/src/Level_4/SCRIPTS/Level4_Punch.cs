@@ -12,24 +12,23 @@ public class Level4_Punch : MonoBehaviour
 
 	public void Start ()
 	{
-		transform.position = new Vector3 (26.43706f * -1, 6.104779f * -1, 52.62513f);
+		transform.position = new Vector3 (-26.43706f, -6.104779f, 52.62513f);
 	}
 
 	public void OnTriggerEnter (Collider other)
 	{
 		transform.root.animation.Play ();
-		var n = other.transform.root.rigidbody.velocity;
-		n.z = -50;
-		other.transform.root.rigidbody.velocity = n;
+		var velocity = other.transform.root.rigidbody.velocity;
+		velocity.z = -50;
+		other.transform.root.rigidbody.velocity = velocity;
 		return;
 	}
 
 	public void move_puncher (object m)
 	{
-		var dz = transform.localPosition;
-		var ia = transform.localPosition.z - System.Convert.ToSingle (m);
-		dz.z = ia;
-		transform.localPosition = dz;
+		var position = transform.localPosition;
+		position.z = transform.localPosition.z - System.Convert.ToSingle (m);
+		transform.localPosition = position;
 	}
 
 	public void Main ()

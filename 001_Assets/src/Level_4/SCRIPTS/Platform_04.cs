@@ -14,21 +14,19 @@ public class Platform_04 : MonoBehaviour
 	public IEnumerator move_platform ()
 	{
 		while (true) {
-			while (transform.localPosition.z > (10.01181f * -1)) {
-				var yy2 = Mathf.Lerp (transform.localPosition.z, (10.012f * -1), Time.deltaTime * smoothTime);
-				var vector2 = transform.localPosition;
-				vector2.z = yy2;
-				transform.localPosition = vector2;
+			while (transform.localPosition.z > -10.01181f) {
+				var position = transform.localPosition;
+				position.z = Mathf.Lerp (transform.localPosition.z, -10.012f, Time.deltaTime * smoothTime);
+				transform.localPosition = position;
 				smoothTime += Time.deltaTime;
 				yield return new WaitForFixedUpdate ();
 			}
 			yield return new WaitForSeconds (2f);
 			smoothTime = 0.01f;
 			while (transform.localPosition.z < 0) {
-				var yy2 = Mathf.Lerp (transform.localPosition.z, 0.01f, Time.deltaTime * smoothTime);
-				var vector2 = transform.localPosition;
-				vector2.z = yy2;
-				transform.localPosition = vector2;
+				var position = transform.localPosition;
+				position.z = Mathf.Lerp (transform.localPosition.z, 0.01f, Time.deltaTime * smoothTime);
+				transform.localPosition = position;
 				smoothTime += Time.deltaTime;
 				yield return new WaitForFixedUpdate ();
 			}

@@ -15,36 +15,30 @@ public class Platform_05 : MonoBehaviour
 	{
 		while (true) {
 			while (transform.localPosition.x < 0.2505111f) {
-				var yy2 = Mathf.Lerp (transform.localPosition.x, 0.2507f, Time.deltaTime * smoothTime);
-				var vector2 = transform.localPosition;
-				vector2.x = yy2;
-				transform.localPosition = vector2;
-				yy2 = Mathf.Lerp (transform.localPosition.y, (0.3872718f * -1), Time.deltaTime * smoothTime);
-				vector2 = transform.localPosition;
-				vector2.y = yy2;
-				transform.localPosition = vector2;
-				yy2 = Mathf.Lerp (transform.localPosition.z, (0.03567886f * -1), Time.deltaTime * smoothTime);
-				vector2 = transform.localPosition;
-				vector2.z = yy2;
-				transform.localPosition = vector2;
+				var position = transform.localPosition;
+				position.x = Mathf.Lerp (transform.localPosition.x, 0.2507f, Time.deltaTime * smoothTime);
+				transform.localPosition = position;
+				position = transform.localPosition;
+				position.y = Mathf.Lerp (transform.localPosition.y, -0.3872718f, Time.deltaTime * smoothTime);
+				transform.localPosition = position;
+				position = transform.localPosition;
+				position.z = Mathf.Lerp (transform.localPosition.z, -0.03567886f, Time.deltaTime * smoothTime);
+				transform.localPosition = position;
 				smoothTime += Time.deltaTime;
 				yield return new WaitForFixedUpdate ();
 			}
 			yield return new WaitForSeconds (1f);
 			smoothTime = 0.01f;
-			while (transform.localPosition.x > (36.34526f * -1)) {
-				var yy2 = Mathf.Lerp (transform.localPosition.x, (36.35f * -1), Time.deltaTime * smoothTime);
-				var vector2 = transform.localPosition;
-				vector2.x = yy2;
-				transform.localPosition = vector2;
-				yy2 = Mathf.Lerp (transform.localPosition.y, (0.09040442f * -1), Time.deltaTime * smoothTime);
-				vector2 = transform.localPosition;
-				vector2.y = yy2;
-				transform.localPosition = vector2;
-				yy2 = Mathf.Lerp (transform.localPosition.z, (10.0137f * -1), Time.deltaTime * smoothTime);
-				vector2 = transform.localPosition;
-				vector2.z = yy2;
-				transform.localPosition = vector2;
+			while (transform.localPosition.x > -36.34526f) {
+				var position = transform.localPosition;
+				position.x = Mathf.Lerp (transform.localPosition.x, -36.35f, Time.deltaTime * smoothTime);
+				transform.localPosition = position;
+				position = transform.localPosition;
+				position.y = Mathf.Lerp (transform.localPosition.y, -0.09040442f, Time.deltaTime * smoothTime);
+				transform.localPosition = position;
+				position = transform.localPosition;
+				position.z = Mathf.Lerp (transform.localPosition.z, -10.0137f, Time.deltaTime * smoothTime);
+				transform.localPosition = position;
 				smoothTime += Time.deltaTime;
 				yield return new WaitForFixedUpdate ();
 			}

@@ -14,21 +14,19 @@ public class Platform_06 : MonoBehaviour
 	public IEnumerator move_platform ()
 	{
 		while (true) {
-			while (transform.localPosition.z > (9.992113f * -1)) {
-				var yy2 = Mathf.Lerp (transform.localPosition.z, (9.993f * -1), Time.deltaTime * smoothTime);
-				var vector2 = transform.localPosition;
-				vector2.z = yy2;
-				transform.localPosition = vector2;
+			while (transform.localPosition.z > -9.992113f) {
+				var position = transform.localPosition;
+				position.z = Mathf.Lerp (transform.localPosition.z, -9.993f, Time.deltaTime * smoothTime);
+				transform.localPosition = position;
 				smoothTime += Time.deltaTime;
 				yield return new WaitForFixedUpdate ();
 			}
 			yield return new WaitForSeconds (2f);
 			smoothTime = 0.01f;
-			while (transform.localPosition.z < (0.004976273f * -1)) {
-				var yy2 = Mathf.Lerp (transform.localPosition.z, (0.0048f * -1), Time.deltaTime * smoothTime);
-				var vector2 = transform.localPosition;
-				vector2.z = yy2;
-				transform.localPosition = vector2;
+			while (transform.localPosition.z < -0.004976273f) {
+				var position = transform.localPosition;
+				position.z = Mathf.Lerp (transform.localPosition.z, -0.0048f, Time.deltaTime * smoothTime);
+				transform.localPosition = position;
 				smoothTime += Time.deltaTime;
 				yield return new WaitForFixedUpdate ();
 			}

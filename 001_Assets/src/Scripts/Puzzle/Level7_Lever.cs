@@ -18,7 +18,7 @@ public Collider ignore;
 
     public void Start()
     {
-        Physics.IgnoreCollision(ignore, ((Collider)((object)RuntimeServices.Coerce(collider, typeof(Collider))))  );
+        Physics.IgnoreCollision(ignore, collider);
     }
 
     public void OnTriggerEnter(Collider collision)
@@ -68,10 +68,9 @@ public Collider ignore;
                 audio.Play();
             }
             
-            var temp_y = Mathf.Lerp(gate.transform.position.y, 21, Time.deltaTime * 2);
-            var temp_position = gate.transform.position;
-            temp_position.y = temp_y;
-            gate.transform.position = temp_position;
+            var position = gate.transform.position;
+            position.y = Mathf.Lerp(gate.transform.position.y, 21, Time.deltaTime * 2);
+            gate.transform.position = position;
             
             yield return null;
         }
@@ -100,10 +99,9 @@ public Collider ignore;
                 audio.Play();
             }
             
-            var temp_y = Mathf.Lerp(gate.transform.position.y, -1, Time.deltaTime * 2);
-            var temp_position = gate.transform.position;
-            temp_position.y = temp_y;
-            gate.transform.position = temp_position;
+            var position = gate.transform.position;
+            position.y = Mathf.Lerp(gate.transform.position.y, -1, Time.deltaTime * 2);
+            gate.transform.position = position;
             
             yield return null;
         }

@@ -16,10 +16,9 @@ private float smoothTime = 0.01f;
         {
             while(transform.localPosition.z>-22.09f)
             {
-                var temp_z = Mathf.Lerp(transform.localPosition.z, (22.1f * -1), Time.deltaTime * smoothTime);
-                var temp_localPosition = transform.localPosition;
-                temp_localPosition.z = temp_z;
-                transform.localPosition = temp_localPosition;
+                var position = transform.localPosition;
+                position.z = Mathf.Lerp(transform.localPosition.z, -22.1f, Time.deltaTime * smoothTime);
+                transform.localPosition = position;
                 
                 smoothTime = smoothTime + Time.deltaTime;
                 yield return new WaitForFixedUpdate();
@@ -31,10 +30,9 @@ private float smoothTime = 0.01f;
             
             while(transform.localPosition.z<0)
             {
-                var temp_z2 = Mathf.Lerp(transform.localPosition.z, 0.01f, Time.deltaTime * smoothTime);
-                var temp_localPosition2 = transform.localPosition;
-                temp_localPosition2.z = temp_z2;
-                transform.localPosition = temp_localPosition2;
+                var position = transform.localPosition;
+                position.z = Mathf.Lerp(transform.localPosition.z, 0.01f, Time.deltaTime * smoothTime);
+                transform.localPosition = position;
                 
                 smoothTime = smoothTime + Time.deltaTime;
                 yield return new WaitForFixedUpdate();
