@@ -54,44 +54,44 @@ public class menu_Timed_Change_In : MonoBehaviour
 	public IEnumerator fly_back() {
 		GameManager.flying =  true; 
 		while (menuTimed60.transform.localPosition.x > -1){ 
-			var x = Mathf.Lerp(menuTimed60.transform.localPosition.x, -3, Time.deltaTime*2);
-			menuTimed60.transform.localPosition = new Vector3(x, menuTimed60.transform.localPosition.y, menuTimed60.transform.localPosition.z); 
+			var x_60 = Mathf.Lerp(menuTimed60.transform.localPosition.x, -3, Time.deltaTime*2);
+			menuTimed60.transform.localPosition = new Vector3(x_60, menuTimed60.transform.localPosition.y, menuTimed60.transform.localPosition.z); 
 			
-			var x_opt = Mathf.Lerp(menuTimed120.transform.localPosition.x, -3, Time.deltaTime*2);
-			menuTimed120.transform.localPosition = new Vector3(x_opt, menuTimed120.transform.localPosition.y, menuTimed120.transform.localPosition.z); 
+			var x_120 = Mathf.Lerp(menuTimed120.transform.localPosition.x, -3, Time.deltaTime*2);
+			menuTimed120.transform.localPosition = new Vector3(x_120, menuTimed120.transform.localPosition.y, menuTimed120.transform.localPosition.z); 
 			
-			var x_inst = Mathf.Lerp(menuTimed180.transform.localPosition.x, -3, Time.deltaTime*2);
-			menuTimed180.transform.localPosition = new Vector3(x_inst, menuTimed180.transform.localPosition.y, menuTimed180.transform.localPosition.z); 
+			var x_180 = Mathf.Lerp(menuTimed180.transform.localPosition.x, -3, Time.deltaTime*2);
+			menuTimed180.transform.localPosition = new Vector3(x_180, menuTimed180.transform.localPosition.y, menuTimed180.transform.localPosition.z); 
 			
-			var x_scores = Mathf.Lerp(menuTimed360.transform.localPosition.x, -3, Time.deltaTime*2);
-			menuTimed360.transform.localPosition = new Vector3(x_scores, menuTimed360.transform.localPosition.y, menuTimed360.transform.localPosition.z); 
+			var x_360 = Mathf.Lerp(menuTimed360.transform.localPosition.x, -3, Time.deltaTime*2);
+			menuTimed360.transform.localPosition = new Vector3(x_360, menuTimed360.transform.localPosition.y, menuTimed360.transform.localPosition.z); 
 			
-			var x_about = Mathf.Lerp(menuTimedBack.transform.localPosition.x, -3, Time.deltaTime*2);
-			menuTimedBack.transform.localPosition = new Vector3(x_about, menuTimedBack.transform.localPosition.y, menuTimedBack.transform.localPosition.z); 
+			var x_back = Mathf.Lerp(menuTimedBack.transform.localPosition.x, -3, Time.deltaTime*2);
+			menuTimedBack.transform.localPosition = new Vector3(x_back, menuTimedBack.transform.localPosition.y, menuTimedBack.transform.localPosition.z); 
 			
 			yield return null; 
 		}
 		while (menuOpt.transform.localPosition.x < menuOpt_x){ 
-			var x = Mathf.Lerp(menuOpt.transform.localPosition.x, menuOpt_x, Time.deltaTime*8);
-			menuOpt.transform.localPosition = new Vector3(x, menuOpt.transform.localPosition.y, menuOpt.transform.localPosition.z); 
+			var x_opt = Mathf.Lerp(menuOpt.transform.localPosition.x, menuOpt_x, Time.deltaTime*8);
+			menuOpt.transform.localPosition = new Vector3(x_opt, menuOpt.transform.localPosition.y, menuOpt.transform.localPosition.z); 
 			
-			var x_opt = Mathf.Lerp(menuInst.transform.localPosition.x, menuInst_x, Time.deltaTime*8);
-			menuInst.transform.localPosition = new Vector3(x_opt, menuInst.transform.localPosition.y, menuInst.transform.localPosition.z); 
+			var x_inst = Mathf.Lerp(menuInst.transform.localPosition.x, menuInst_x, Time.deltaTime*8);
+			menuInst.transform.localPosition = new Vector3(x_inst, menuInst.transform.localPosition.y, menuInst.transform.localPosition.z); 
 			
-			var x_inst = Mathf.Lerp(menuChallenge.transform.localPosition.x, menuChallenge_x, Time.deltaTime*8);
-			menuChallenge.transform.localPosition = new Vector3(x_inst, menuChallenge.transform.localPosition.y, menuChallenge.transform.localPosition.z); 
+			var x_challenge = Mathf.Lerp(menuChallenge.transform.localPosition.x, menuChallenge_x, Time.deltaTime*8);
+			menuChallenge.transform.localPosition = new Vector3(x_challenge, menuChallenge.transform.localPosition.y, menuChallenge.transform.localPosition.z); 
 			
-			var x_scores = Mathf.Lerp(menuTimed.transform.localPosition.x, menuTimed_x, Time.deltaTime*8);
-			menuTimed.transform.localPosition = new Vector3(x_scores, menuTimed.transform.localPosition.y, menuTimed.transform.localPosition.z); 
+			var x_timed = Mathf.Lerp(menuTimed.transform.localPosition.x, menuTimed_x, Time.deltaTime*8);
+			menuTimed.transform.localPosition = new Vector3(x_timed, menuTimed.transform.localPosition.y, menuTimed.transform.localPosition.z); 
 			
-			var x_about = Mathf.Lerp(menuCrazy.transform.localPosition.x, menuCrazy_x, Time.deltaTime*8);
-			menuCrazy.transform.localPosition = new Vector3(x_about, menuCrazy.transform.localPosition.y, menuCrazy.transform.localPosition.z); 
+			var x_crazy = Mathf.Lerp(menuCrazy.transform.localPosition.x, menuCrazy_x, Time.deltaTime*8);
+			menuCrazy.transform.localPosition = new Vector3(x_crazy, menuCrazy.transform.localPosition.y, menuCrazy.transform.localPosition.z); 
 			
-			var x_quit = Mathf.Lerp(menuAbout.transform.localPosition.x, menuAbout_x, Time.deltaTime*8);
-			menuAbout.transform.localPosition = new Vector3(x_quit, menuAbout.transform.localPosition.y, menuAbout.transform.localPosition.z); 
+			var x_about = Mathf.Lerp(menuAbout.transform.localPosition.x, menuAbout_x, Time.deltaTime*8);
+			menuAbout.transform.localPosition = new Vector3(x_about, menuAbout.transform.localPosition.y, menuAbout.transform.localPosition.z); 
 			
-			var x_back = Mathf.Lerp(menuQuit.transform.localPosition.x, menuQuit_x, Time.deltaTime*8);
-			menuQuit.transform.localPosition = new Vector3(x_back, menuQuit.transform.localPosition.y, menuQuit.transform.localPosition.z); 
+			var x_quit = Mathf.Lerp(menuQuit.transform.localPosition.x, menuQuit_x, Time.deltaTime*8);
+			menuQuit.transform.localPosition = new Vector3(x_quit, menuQuit.transform.localPosition.y, menuQuit.transform.localPosition.z); 
 			
 			
 			if (menuOpt.transform.localPosition.x > (menuOpt_x-0.001f)){

@@ -8,7 +8,6 @@ public class Start_Button : UnityEngine.MonoBehaviour
 {
 	public void OnMouseUp()
 	{
-		float num = 3f;
 		if (!GameManager.opt_gameoptions)
 		{
 			GameManager.rotScore = 0;
@@ -41,7 +40,7 @@ public class Start_Button : UnityEngine.MonoBehaviour
 			GameManager.mirrorEnabled = false;
 			GameManager.superjumpEnabled = false;
 			GameManager.teleportEnabled = false;
-			GameManager.teleports = checked((int)num);
+			GameManager.teleports = 3;
 			GameManager.car_spin = UnityEngine.Quaternion.identity;
 			GameManager.can_start = false;
 			GameManager.flying = false;

@@ -29,16 +29,16 @@ public class menu_Challenge_Change_In : MonoBehaviour {
 	public menu_Challenge_Change_In() {
 	}
 	public virtual void Awake() {
-		this.menuChallenge_x = ((Component)this.menuChallenge).transform.localPosition.x;
-		this.menuTimed_x = ((Component)this.menuTimed).transform.localPosition.x;
-		this.menuCrazy_x = ((Component)this.menuCrazy).transform.localPosition.x;
-		this.menuInst_x = ((Component)this.menuInst).transform.localPosition.x;
-		this.menuAbout_x = ((Component)this.menuAbout).transform.localPosition.x;
-		this.menuQuit_x = ((Component)this.menuQuit).transform.localPosition.x;
-		this.menuOpt_x = ((Component)this.menuOpt).transform.localPosition.x;
-		this.menuChallenge1to50_x = ((Component)this.menuChallenge1to50).transform.localPosition.x;
-		this.menuChallengeTrick_x = ((Component)this.menuChallengeTrick).transform.localPosition.x;
-		this.menuChallengeBack_x = ((Component)this.menuChallengeBack).transform.localPosition.x;
+		this.menuChallenge_x = this.menuChallenge.transform.localPosition.x;
+		this.menuTimed_x = this.menuTimed.transform.localPosition.x;
+		this.menuCrazy_x = this.menuCrazy.transform.localPosition.x;
+		this.menuInst_x = this.menuInst.transform.localPosition.x;
+		this.menuAbout_x = this.menuAbout.transform.localPosition.x;
+		this.menuQuit_x = this.menuQuit.transform.localPosition.x;
+		this.menuOpt_x = this.menuOpt.transform.localPosition.x;
+		this.menuChallenge1to50_x = this.menuChallenge1to50.transform.localPosition.x;
+		this.menuChallengeTrick_x = this.menuChallengeTrick.transform.localPosition.x;
+		this.menuChallengeBack_x = this.menuChallengeBack.transform.localPosition.x;
 		return;
 	}
 	public virtual void OnMouseUp() {

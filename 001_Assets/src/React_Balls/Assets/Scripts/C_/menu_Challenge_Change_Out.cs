@@ -29,34 +29,19 @@ public class menu_Challenge_Change_Out : MonoBehaviour {
 	public menu_Challenge_Change_Out() {
 	}
 	public virtual void Awake() {
-		this.menuChallenge_x = ((Component)this.menuChallenge).transform.localPosition.x;
-		this.menuTimed_x = ((Component)this.menuTimed).transform.localPosition.x;
-		this.menuCrazy_x = ((Component)this.menuCrazy).transform.localPosition.x;
-		this.menuInst_x = ((Component)this.menuInst).transform.localPosition.x;
-		this.menuAbout_x = ((Component)this.menuAbout).transform.localPosition.x;
-		this.menuQuit_x = ((Component)this.menuQuit).transform.localPosition.x;
-		this.menuOpt_x = ((Component)this.menuOpt).transform.localPosition.x;
-		this.menuChallenge1to50_x = ((Component)this.menuChallenge1to50).transform.localPosition.x;
-		this.menuChallengeTrick_x = ((Component)this.menuChallengeTrick).transform.localPosition.x;
-		this.menuChallengeBack_x = ((Component)this.menuChallengeBack).transform.localPosition.x;
-		float hiddenX = 2f * -1;
-		Vector3 position = ((Component)this.menuChallenge1to50).transform.localPosition;
-		float newX = hiddenX;
-		position.x = newX;
-		Vector3 newPosition = position;
-		((Component)this.menuChallenge1to50).transform.localPosition = newPosition;
-		hiddenX = 2f * -1;
-		position = ((Component)this.menuChallengeTrick).transform.localPosition;
-		newX = hiddenX;
-		position.x = newX;
-		newPosition = position;
-		((Component)this.menuChallengeTrick).transform.localPosition = newPosition;
-		hiddenX = 2f * -1;
-		position = ((Component)this.menuChallengeBack).transform.localPosition;
-		newX = hiddenX;
-		position.x = newX;
-		newPosition = position;
-		((Component)this.menuChallengeBack).transform.localPosition = newPosition;
+		this.menuChallenge_x = this.menuChallenge.transform.localPosition.x;
+		this.menuTimed_x = this.menuTimed.transform.localPosition.x;
+		this.menuCrazy_x = this.menuCrazy.transform.localPosition.x;
+		this.menuInst_x = this.menuInst.transform.localPosition.x;
+		this.menuAbout_x = this.menuAbout.transform.localPosition.x;
+		this.menuQuit_x = this.menuQuit.transform.localPosition.x;
+		this.menuOpt_x = this.menuOpt.transform.localPosition.x;
+		this.menuChallenge1to50_x = this.menuChallenge1to50.transform.localPosition.x;
+		this.menuChallengeTrick_x = this.menuChallengeTrick.transform.localPosition.x;
+		this.menuChallengeBack_x = this.menuChallengeBack.transform.localPosition.x;
+		this.SetX(this.menuChallenge1to50, -2f);
+		this.SetX(this.menuChallengeTrick, -2f);
+		this.SetX(this.menuChallengeBack, -2f);
 		return;
 	}
 	public virtual void OnMouseUp() {
