@@ -115,12 +115,12 @@ public class Car : MonoBehaviour {
 		superspinout.guiTexture.enabled = false;
 		if (GameManager.gameMode == "1to21") {
 			count_1to41 = 1;
-			nextBubble.text = count_1to41.ToString().PadLeft(2, "0"[0]);
+			nextBubble.text = count_1to41.ToString().PadLeft(2, '0');
 		}
 		if (GameManager.gameMode == "Trick") {
-			trick_superspin.text = GameManager.superSpin.ToString().PadLeft(2, "0"[0]) + "/20";
-			trick_hangtime.text = GameManager.hangTime.ToString().PadLeft(2, "0"[0]) + "/30";
-			trick_hangtimeA.text = GameManager.hangTimeA.ToString().PadLeft(2, "0"[0]) + "/10";
+			trick_superspin.text = GameManager.superSpin.ToString().PadLeft(2, '0') + "/20";
+			trick_hangtime.text = GameManager.hangTime.ToString().PadLeft(2, '0') + "/30";
+			trick_hangtimeA.text = GameManager.hangTimeA.ToString().PadLeft(2, '0') + "/10";
 			trick_hangtimeI.text = GameManager.hangTimeI.ToString() + "/5";
 		}
 		StartCoroutine_Auto(keyboard_checker());
@@ -350,17 +350,17 @@ public class Car : MonoBehaviour {
 						StartCoroutine_Auto(flashTrickmaster(4));
 					}
 					if (GameManager.superSpin < 20) {
-						trick_superspin.text = GameManager.superSpin.ToString().PadLeft(2, "0"[0]) + "/20";
+						trick_superspin.text = GameManager.superSpin.ToString().PadLeft(2, '0') + "/20";
 					} else {
 						trick_superspin.text = "Done";
 					}
 					if (GameManager.hangTime < 30) {
-						trick_hangtime.text = GameManager.hangTime.ToString().PadLeft(2, "0"[0]) + "/30";
+						trick_hangtime.text = GameManager.hangTime.ToString().PadLeft(2, '0') + "/30";
 					} else {
 						trick_hangtime.text = "Done";
 					}
 					if (GameManager.hangTimeA < 10) {
-						trick_hangtimeA.text = GameManager.hangTimeA.ToString().PadLeft(2, "0"[0]) + "/10";
+						trick_hangtimeA.text = GameManager.hangTimeA.ToString().PadLeft(2, '0') + "/10";
 					} else {
 						trick_hangtimeA.text = "Done";
 					}
@@ -518,7 +518,7 @@ public class Car : MonoBehaviour {
 					StartCoroutine_Auto(showCollectedError());
 				} else {
 					count_1to41 = count_1to41 + 1;
-					nextBubble.text = count_1to41.ToString().PadLeft(2, "0"[0]);
+					nextBubble.text = count_1to41.ToString().PadLeft(2, '0');
 					Instantiate(teleport_particle, collision.collider.transform.position, transform.rotation);
 					Destroy(collision.collider.transform.root.gameObject);
 					GameManager.bubbleScore = GameManager.bubbleScore + 100;

@@ -10,11 +10,11 @@ public class CarColliderSetup : MonoBehaviour
 		GameObject camTop = GameObject.Find("camera_Top");
 		
 		if (camMain)
-			Physics.IgnoreCollision(((Collider)(camMain.collider)), ((Collider)(collider)));
+			Physics.IgnoreCollision(camMain.collider, collider);
 		else
 			Debug.Log("camMain Not Found Yet!");
 		if (camTop)
-			Physics.IgnoreCollision(((Collider)(camTop.collider)), ((Collider)(collider)));
+			Physics.IgnoreCollision(camTop.collider, collider);
 		else
 			Debug.Log("camTop Not Found Yet!");
 	}

@@ -226,10 +226,9 @@ public class CarTrike : MonoBehaviour {
 							if(Time.fixedTime > nextReset){
 								if(!offGround){
 									transform.position = transform.position + new Vector3(0, 0.65f, 0.5f);
-									int eulerZ = 0;
-									Vector3 v4 = transform.eulerAngles;
-									v4.z = eulerZ;
-									transform.eulerAngles = v4;
+									Vector3 angles = transform.eulerAngles;
+									angles.z = 0;
+									transform.eulerAngles = angles;
 									nextReset = Time.fixedTime + 1.0f;
 									GameManager.resetting = true;
 								}
@@ -258,73 +257,65 @@ public class CarTrike : MonoBehaviour {
 					}else{
 						
 						//position atual
+						Vector3 rootRotation;
 						switch(GameManager.env_choice){
 							
 						case 1: //Mars_Hangar
-							transform.root.position = new Vector3(22.75653f * -1, 33.09817f, 20.30738f);
+							transform.root.position = new Vector3(-22.75653f, 33.09817f, 20.30738f);
 							break;
 						case 2: //Mushroom_Mesa
 							transform.root.position = new Vector3(37.47677f, 13.43068f, 11.34951f);
-							float eulerY = 261.0852f;
-							Vector3 v0 = transform.root.eulerAngles;
-							v0.y = eulerY;
-							transform.root.eulerAngles = v0;
+							rootRotation = transform.root.eulerAngles;
+							rootRotation.y = 261.0852f;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 3: //Potion_Party
-							transform.root.position = new Vector3(0.9911242f * -1, 13.64527f, 28.97608f * -1);
-							float eulerY1 = 45.42066f;
-							Vector3 v1 = transform.root.eulerAngles;
-							v1.y = eulerY1;
-							transform.root.eulerAngles = v1;
+							transform.root.position = new Vector3(-0.9911242f, 13.64527f, -28.97608f);
+							rootRotation = transform.root.eulerAngles;
+							rootRotation.y = 45.42066f;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 4: //Space_Stars
 							transform.root.position = new Vector3(7.778069f, 8.30661f, 32.73332f);
-							float eulerY2 = 185.6572f;
-							Vector3 v2 = transform.root.eulerAngles;
-							v2.y = eulerY2;
-							transform.root.eulerAngles = v2;
+							rootRotation = transform.root.eulerAngles;
+							rootRotation.y = 185.6572f;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 5: //Mars_Secret
-							transform.root.position = new Vector3(2.88f * -1, 61, 1.564f * -1);
-							float eulerY3 = 261.0852f;
-							Vector3 v3 = transform.root.eulerAngles;
-							v3.y = eulerY3;
-							transform.root.eulerAngles = v3;
+							transform.root.position = new Vector3(-2.88f, 61, -1.564f);
+							rootRotation = transform.root.eulerAngles;
+							rootRotation.y = 261.0852f;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 6: //Potion Secrt
-							transform.root.position = new Vector3(53.171f * -1, 96.474f, 23.525f);
-							float eulerY4 = 45.42066f;
-							Vector3 v4 = transform.root.eulerAngles;
-							v4.y = eulerY4;
-							transform.root.eulerAngles = v4;
+							transform.root.position = new Vector3(-53.171f, 96.474f, 23.525f);
+							rootRotation = transform.root.eulerAngles;
+							rootRotation.y = 45.42066f;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 7: //Sky
 							transform.root.position = new Vector3(-51, 86.152f, 6.7f);
-							float eulerY5 = 106f;
-							Vector3 v5 = transform.root.eulerAngles;
-							v5.y = eulerY5;
-							transform.root.eulerAngles = v5;
+							rootRotation = transform.root.eulerAngles;
+							rootRotation.y = 106f;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 8: //Jungle
-							transform.root.position = new Vector3(218.228f * -1, 25.18f * -1, 165.91f * -1);
-							int eulerY6 = 0;
-							Vector3 v6 = transform.root.eulerAngles;
-							v6.y = eulerY6;
-							transform.root.eulerAngles = v6;
+							transform.root.position = new Vector3(-218.228f, -25.18f, -165.91f);
+							rootRotation = transform.root.eulerAngles;
+							rootRotation.y = 0;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 9: //Swamp
-							transform.root.position = new Vector3(33.79f * -1, 12.48f, 100.9f);
-							int eulerY7 = 88;
-							Vector3 v7 = transform.root.eulerAngles;
-							v7.y = eulerY7;
-							transform.root.eulerAngles = v7;
+							transform.root.position = new Vector3(-33.79f, 12.48f, 100.9f);
+							rootRotation = transform.root.eulerAngles;
+							rootRotation.y = 88;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						case 10: //Crystal
-							transform.root.position = new Vector3(6.14f * -1, 71.95f, 7.344f * -1);
-							int eulerY8 = 76;
-							Vector3 v8 = transform.root.eulerAngles;
-							v8.y = eulerY8;
-							transform.root.eulerAngles = v8;
+							transform.root.position = new Vector3(-6.14f, 71.95f, -7.344f);
+							rootRotation = transform.root.eulerAngles;
+							rootRotation.y = 76;
+							transform.root.eulerAngles = rootRotation;
 							break;
 						}
 
@@ -562,125 +553,110 @@ public class CarTrike : MonoBehaviour {
 		if(Equals(trick, 1)){
 			
 			//visual effect
-			Color superspinO = flash_superspin.color;
-			superspinO.a = 0;
-			flash_superspin.color = superspinO;
+			Color flashColor = flash_superspin.color;
+			flashColor.a = 0;
+			flash_superspin.color = flashColor;
 			flash_superspin.enabled = true;
 			while(flash_superspin.color.a < 0.5f){
-				float superspin = flash_superspin.color.a + (Time.deltaTime * 4);
-				Color superspinT = flash_superspin.color;
-				superspinT.a = superspin;
-				flash_superspin.color = superspinT;
+				flashColor = flash_superspin.color;
+				flashColor.a = flash_superspin.color.a + (Time.deltaTime * 4);
+				flash_superspin.color = flashColor;
 				yield return null;
 			}
 			
 			yield return new WaitForSeconds(0.3f);
 			
 			while(flash_superspin.color.a > 0.0f){
-				float superspin = flash_superspin.color.a - Time.deltaTime;
-				Color superspinT = flash_superspin.color;
-				superspinT.a = superspin;
-				flash_superspin.color = superspinT;
+				flashColor = flash_superspin.color;
+				flashColor.a = flash_superspin.color.a - Time.deltaTime;
+				flash_superspin.color = flashColor;
 				yield return null;
 			}
 			flash_superspin.enabled = false;
-			float superspinP = 0;
-			Color superspinT1 = flash_superspin.color;
-			superspinT1.a = superspinP;
-			flash_superspin.color = superspinT1;
+			flashColor = flash_superspin.color;
+			flashColor.a = 0;
+			flash_superspin.color = flashColor;
 			
 		}else if(Equals(trick, 2)){
 		
 			//visual effect
-			float hangtime = 0;
-			Color hangtimeO = flash_hangtime.color;
-			hangtimeO.a = hangtime;
-			flash_hangtime.color = hangtimeO;
+			Color flashColor = flash_hangtime.color;
+			flashColor.a = 0;
+			flash_hangtime.color = flashColor;
 			flash_hangtime.enabled = true;
 			while(flash_hangtime.color.a < 0.5f){
-				float hangtimeT = flash_hangtime.color.a + (Time.deltaTime * 4);
-				Color hangtimeT1 = flash_hangtime.color;
-				hangtimeT1.a = hangtimeT;
-				flash_hangtime.color = hangtimeT1;
+				flashColor = flash_hangtime.color;
+				flashColor.a = flash_hangtime.color.a + (Time.deltaTime * 4);
+				flash_hangtime.color = flashColor;
 				yield return null;
 			}
 			
 			yield return new WaitForSeconds(0.3f);
 			
 			while(flash_hangtime.color.a > 0.0f){
-				float hangtime1 = flash_hangtime.color.a - Time.deltaTime;
-				Color hangtime1T = flash_hangtime.color;
-				hangtime1T.a = hangtime1;
-				flash_hangtime.color = hangtime1T;
+				flashColor = flash_hangtime.color;
+				flashColor.a = flash_hangtime.color.a - Time.deltaTime;
+				flash_hangtime.color = flashColor;
 				yield return null;
 			}
 			flash_hangtime.enabled = false;
-			float hangtimeZ = 0;
-			Color hangtimeT2 = flash_hangtime.color;
-			hangtimeT2.a = hangtimeZ;
-			flash_hangtime.color = hangtimeT2;
+			flashColor = flash_hangtime.color;
+			flashColor.a = 0;
+			flash_hangtime.color = flashColor;
 		
 		}else if(Equals(trick, 3)){
 			
 			//visual effect
-			float hangtimea = 0;
-			Color hangtimeOA = flash_hangtimeA.color;
-			hangtimeOA.a = hangtimea;
-			flash_hangtimeA.color = hangtimeOA;
+			Color flashColor = flash_hangtimeA.color;
+			flashColor.a = 0;
+			flash_hangtimeA.color = flashColor;
 			flash_hangtimeA.enabled = true;
 			while(flash_hangtimeA.color.a < 0.5f){
-				float hangtimeTA = flash_hangtimeA.color.a + (Time.deltaTime * 4);
-				Color hangtimeT1A = flash_hangtimeA.color;
-				hangtimeT1A.a = hangtimeTA;
-				flash_hangtimeA.color = hangtimeT1A;
+				flashColor = flash_hangtimeA.color;
+				flashColor.a = flash_hangtimeA.color.a + (Time.deltaTime * 4);
+				flash_hangtimeA.color = flashColor;
 				yield return null;
 			}
 			
 			yield return new WaitForSeconds(0.3f);
 			
 			while(flash_hangtimeA.color.a > 0.0f){
-				float hangtime1A = flash_hangtimeA.color.a - Time.deltaTime;
-				Color hangtime1TA = flash_hangtimeA.color;
-				hangtime1TA.a = hangtime1A;
-				flash_hangtimeA.color = hangtime1TA;
+				flashColor = flash_hangtimeA.color;
+				flashColor.a = flash_hangtimeA.color.a - Time.deltaTime;
+				flash_hangtimeA.color = flashColor;
 				yield return null;
 			}
 			flash_hangtimeA.enabled = false;
-			float hangtimeZA = 0;
-			Color hangtimeT2A = flash_hangtimeA.color;
-			hangtimeT2A.a = hangtimeZA;
-			flash_hangtimeA.color = hangtimeT2A;
+			flashColor = flash_hangtimeA.color;
+			flashColor.a = 0;
+			flash_hangtimeA.color = flashColor;
 			
 		}else if(Equals(trick, 4)){
 		
 			//visual effect
-			float hangtimei = 0;
-			Color hangtimeOI = flash_hangtimeI.color;
-			hangtimeOI.a = hangtimei;
-			flash_hangtimeI.color = hangtimeOI;
+			Color flashColor = flash_hangtimeI.color;
+			flashColor.a = 0;
+			flash_hangtimeI.color = flashColor;
 			flash_hangtimeI.enabled = true;
 			while(flash_hangtimeI.color.a < 0.5f){
-				float hangtimeTI = flash_hangtimeI.color.a + (Time.deltaTime * 4);
-				Color hangtimeT1I = flash_hangtimeI.color;
-				hangtimeT1I.a = hangtimeTI;
-				flash_hangtimeI.color = hangtimeT1I;
+				flashColor = flash_hangtimeI.color;
+				flashColor.a = flash_hangtimeI.color.a + (Time.deltaTime * 4);
+				flash_hangtimeI.color = flashColor;
 				yield return null;
 			}
 			
 			yield return new WaitForSeconds(0.3f);
 			
 			while(flash_hangtimeI.color.a > 0.0f){
-				float hangtime1I = flash_hangtimeI.color.a - Time.deltaTime;
-				Color hangtime1TI = flash_hangtimeI.color;
-				hangtime1TI.a = hangtime1I;
-				flash_hangtimeI.color = hangtime1TI;
+				flashColor = flash_hangtimeI.color;
+				flashColor.a = flash_hangtimeI.color.a - Time.deltaTime;
+				flash_hangtimeI.color = flashColor;
 				yield return null;
 			}
 			flash_hangtimeI.enabled = false;
-			float hangtimeZI = 0;
-			Color hangtimeT2I = flash_hangtimeI.color;
-			hangtimeT2I.a = hangtimeZI;
-			flash_hangtimeI.color = hangtimeT2I;
+			flashColor = flash_hangtimeI.color;
+			flashColor.a = 0;
+			flash_hangtimeI.color = flashColor;
 			
 		}
 		
