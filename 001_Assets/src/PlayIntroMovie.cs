@@ -65,14 +65,13 @@ public class PlayIntroMovie : MonoBehaviour
 
 	public IEnumerator WaitForAudioToFinish()
 	{
-		PlayIntroMovie self_ = this;
-		while (self_.audio.isPlaying)
+		while (this.audio.isPlaying)
 		{
 			yield return null;
 		}
-		yield return new WaitForSeconds(self_.levelLoadDelay);
-		self_.countdown = 1;
-		self_.demo.gameObject.active = true;
+		yield return new WaitForSeconds(this.levelLoadDelay);
+		this.countdown = 1;
+		this.demo.gameObject.active = true;
 		yield break;
 	}
 

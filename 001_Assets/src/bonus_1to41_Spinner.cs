@@ -12,10 +12,9 @@ public class bonus_1to41_Spinner : MonoBehaviour
 
 	public IEnumerator spinme()
 	{
-		bonus_1to41_Spinner self_ = this;
 		while (true)
 		{
-			self_.transform.Rotate(Vector3.up * Time.deltaTime * 75);
+			this.transform.Rotate(Vector3.up * Time.deltaTime * 75);
 			yield return null;
 		}
 	}

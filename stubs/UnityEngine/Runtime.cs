@@ -30,10 +30,6 @@ namespace Boo.Lang.Runtime {
 }
 
 namespace UnityScript.Lang {
-	public static class Extensions {
-		public static int get_length(Array a) { return a.Length; }
-	}
-
 	public static class UnityRuntimeServices {
 		// Calls the method by name on the target (a Type for a static method) with the overload that takes the arguments.
 		public static object Invoke(object target, string name, object[] args, Type scriptBaseType) {

@@ -43,35 +43,29 @@ public class gameTimer : UnityEngine.MonoBehaviour
 		{
 			if (GameManager.opt_gamebonus)
 			{
-				System.Object _1;
 				spawn = UnityEngine.GameObject.FindGameObjectsWithTag("wp100p");
 				foreach( UnityEngine.GameObject wp in spawn)
 				{
-					_1 = UnityEngine.Object.Instantiate(this.bonus_100p, wp.transform.position, wp.transform.rotation);
-					Boo.Lang.Runtime.RuntimeServices.SetProperty(_1, "name", "bonus_100p");
+					UnityEngine.Object.Instantiate(this.bonus_100p, wp.transform.position, wp.transform.rotation).name = "bonus_100p";
 					UnityEngine.Object.Destroy(wp);
 				}
-				System.Object _2;
 				spawn = UnityEngine.GameObject.FindGameObjectsWithTag("wp500p");
 				foreach( UnityEngine.GameObject wp in spawn)
 				{
-					_2 = UnityEngine.Object.Instantiate(this.bonus_500p, wp.transform.position, wp.transform.rotation);
-					Boo.Lang.Runtime.RuntimeServices.SetProperty(_2, "name", "bonus_500p");
+					UnityEngine.Object.Instantiate(this.bonus_500p, wp.transform.position, wp.transform.rotation).name = "bonus_500p";
 					UnityEngine.Object.Destroy(wp);
 				}
-				System.Object _3;
 				spawn = UnityEngine.GameObject.FindGameObjectsWithTag("wp5000p");
 				foreach( UnityEngine.GameObject wp in spawn)
 				{
-					_3 = UnityEngine.Object.Instantiate(this.bonus_5000p, wp.transform.position, wp.transform.rotation);
-					Boo.Lang.Runtime.RuntimeServices.SetProperty(_3, "name", "bonus_5000p");
+					UnityEngine.Object.Instantiate(this.bonus_5000p, wp.transform.position, wp.transform.rotation).name = "bonus_5000p";
 					UnityEngine.Object.Destroy(wp);
 				}
 			}
 		}
 		len = 99;
 		start_grid = UnityEngine.GameObject.FindGameObjectsWithTag("spawn");
-		len = UnityScript.Lang.Extensions.get_length(start_grid);
+		len = start_grid.Length;
 		spawnpoint = UnityEngine.Random.Range(0, len);
 		while(spawnpoint == len)
 		{
@@ -166,7 +160,7 @@ public class gameTimer : UnityEngine.MonoBehaviour
 				int len;
 				len = 99;
 				spawn = UnityEngine.GameObject.FindGameObjectsWithTag("spawn");
-				len = UnityScript.Lang.Extensions.get_length(spawn);
+				len = spawn.Length;
 				spawnpoint = UnityEngine.Random.Range(0, len);
 				while(spawnpoint == len)
 				{
@@ -312,7 +306,7 @@ public class gameTimer : UnityEngine.MonoBehaviour
 	
 	public virtual System.Collections.IEnumerator playSound(object clip)
 	{
-		this.transform.audio.clip = (UnityEngine.AudioClip) Boo.Lang.Runtime.RuntimeServices.Coerce(clip, typeof(UnityEngine.AudioClip));
+		this.transform.audio.clip = (UnityEngine.AudioClip)clip;
 		GameManager.instance.music_volume(0.22f);
 		this.transform.audio.Play();
 		while (this.audio.isPlaying)

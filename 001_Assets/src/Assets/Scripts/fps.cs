@@ -33,7 +33,7 @@ public class fps : UnityEngine.MonoBehaviour
 			frames = checked(frames + 1);
 			if (!(timeleft > 0f))
 			{
-				guiText.text = string.Empty + (accum / frames).ToString("f0");
+				guiText.text = (accum / frames).ToString("f0");
 				timeleft = updateInterval;
 				accum = 0f;
 				frames = 0;

@@ -186,8 +186,7 @@ namespace UnityEngineInternal
             if (useLightmap != m_UseLightmap)
             {
                 m_UseLightmap = useLightmap;
-                CleanupMeshes()
-                ;
+                CleanupMeshes();
             }
 
             QuadTreeNode root = rootNode;
